@@ -1,0 +1,9 @@
+using System;
+
+namespace RoboRally
+{
+    public interface ICloneable<T>
+    {
+        T Clone();
+    }
+}

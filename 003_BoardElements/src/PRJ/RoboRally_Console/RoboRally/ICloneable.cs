@@ -1,0 +1,10 @@
+using System;
+
+namespace RoboRally
+{
+    public interface ICloneable<T>
+    {
+        // vrati klon
+        T Clone();
+    }
+}
