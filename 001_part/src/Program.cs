@@ -815,6 +815,7 @@ namespace Evolution2
 
                 public void ThreadMeth()
                 {
+                    psi.FileName = RoboRallyFN;
                     psi.WorkingDirectory = Path.GetDirectoryName(RoboRallyFN);
                     psi.RedirectStandardOutput = true;
                     psi.UseShellExecute = false;

@@ -1033,7 +1033,7 @@ namespace RoboRally
                         {
                             break;
                         }
-                        next = endPos.GetNexPos(d);
+                        next = d.GetNexPos(endPos);
                     }
                     while (!gc.Map.HasWall(endPos.X, endPos.Y, d) && gc.Map.HasItem(next.X, next.Y));
                 }
@@ -1046,7 +1046,7 @@ namespace RoboRally
                         bool hit = false;
                         while (!hit && !gc.Map.HasWall(endpos.X, endpos.Y, d) && gc.Map.HasItem(endpos.X, endpos.Y))
                         {
-                            endpos = endpos.GetNexPos(d);
+                            endpos = d.GetNexPos(endpos);
                             for(int j = 0; j < alive.Count; j++)
                             {
                                 if(endpos == alive[j].RobotPosition)

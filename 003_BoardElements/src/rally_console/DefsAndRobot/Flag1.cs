@@ -10,7 +10,7 @@ namespace RoboRally {
         static Flag() {
             pics = new Bitmap[6, NUM_FLAGS];
             for (int zoom = 0; zoom < 6; zoom++) {
-                int size = GetSizeFromZoom(zoom);
+                int size = BoardItem.GetSizeFromZoom(zoom);
                 int wall = Wall.GetWallWidth(zoom);
                 int cellSize = size - wall * 2;
                 Font font = new Font(FontFamily.GenericMonospace, (float)((cellSize / 2) + 3));

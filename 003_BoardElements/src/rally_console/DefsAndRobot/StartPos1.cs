@@ -11,7 +11,7 @@ namespace RoboRally {
             sf.Alignment = StringAlignment.Center;
             sf.LineAlignment = StringAlignment.Center;
             for (int zoom = 0; zoom < 6; zoom++) {
-                int size = GetSizeFromZoom(zoom);
+                int size = BoardItem.GetSizeFromZoom(zoom);
                 int cellSize = size - 2 * zoom;
                 int halfSize = (size / 2) + 1;
                 Font font = new Font(FontFamily.GenericMonospace, (float)(cellSize / 2));
