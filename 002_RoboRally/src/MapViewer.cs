@@ -6,6 +6,8 @@ using System.Drawing;
 
 namespace RoboRally {
 	class MapViewer : IDisposable {
+		public const int MAX_FLAGS = 8;
+
 		PictureViewer pv;
 		GameCore gc;
 

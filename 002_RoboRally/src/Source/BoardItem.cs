@@ -13,6 +13,7 @@ namespace RoboRally
 
         protected static int[] SIZES = new int[]{15, 35, 55, 75, 95, 115 };
 		public const int ZOOMS = 6;
+		public const int BOARD_SIZE = 12;
 		public const int MAX_ELEMENTS = 10;
 		private Wall wall = null;
 		private BoardElement[] elements = new BoardElement[MAX_ELEMENTS];

@@ -622,6 +622,7 @@ namespace RoboRally
 
         private void MainForm_Resize(object sender, EventArgs e)
         {
+            if (rPanel == null) return; // Mono scales the form inside InitializeComponent, before the panels exist
             int top = menuStrip1.Height;
 
             this.regPanel.Left = this.rPanel.Left = 0;
