@@ -278,6 +278,7 @@ namespace RoboRally
 
         private void EditBFForm_Resize(object sender, EventArgs e)
         {
+            if (pic == null) return; // Mono scales the form inside InitializeComponent; Load lays it out
             pictureBox1.Width = ClientSize.Width - 170;
             pictureBox1.Height = ClientSize.Height - 30;
             pictureBox1.ClientSize = new Size(pictureBox1.Width, pictureBox1.Height);
