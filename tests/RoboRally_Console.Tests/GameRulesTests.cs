@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using RoboRally;
 using Xunit;
 
@@ -110,6 +111,35 @@ namespace RoboRally_Console.Tests
         }
 
         [Fact]
+        public void ARobotReachingNineDamageLosesALifeAndGetsItsRegistersBack()
+        {
+            GameCore gc = NewGame("Dizzy Dash");
+            Robot r = PlaceRobot(gc, 13, 13);
+            r.Damage = 8;
+            int lives = r.Lives;
+
+            r.IncDamage();
+
+            Assert.Equal(lives - 1, r.Lives);
+            Assert.Equal(2, r.Damage);
+            Assert.All(Enumerable.Range(0, Registers.NUM_REGISTERS), i => Assert.False(r.Registers[i].Locked));
+        }
+
+        [Fact]
+        public void ABackUpCardPassesTheFieldBehindTheRobot()
+        {
+            GameCore gc = NewGame("Dizzy Dash");
+            Robot r = PlaceRobot(gc, 13, 13);
+            MoveCard backUp = gc.Cards.GetEnumerator().OfType<MoveCard>().First(c => c.Move == -1);
+
+            Position[] passed = backUp.GetPassedPositions(gc.Map, r);
+            backUp.Apply(r);
+
+            Assert.Equal(new Position(13, 14), r.RobotPosition);
+            Assert.Equal(new[] { r.RobotPosition }, passed);
+        }
+
+        [Fact]
         public void TouchingTheLastFlagMakesAChampion()
         {
             GameCore gc = NewGame("Dizzy Dash");
@@ -140,6 +170,21 @@ namespace RoboRally_Console.Tests
             Assert.Equal(84, all);
             Assert.Equal(83, left);
             Assert.Equal(84, gc.Cards.NumCards);
+        }
+
+        [Fact]
+        public void ACopiedGameDealsReturnedCardsOnlyAfterShuffling()
+        {
+            GameCore gc = NewGame("Dizzy Dash");
+            gc.Cards.ReturnCard(gc.Cards.NextCard());
+
+            CardPackage<MotionCard> copy = new GameCore(gc).Cards;
+            for (int i = 0; i < 83; i++) copy.NextCard();
+
+            Assert.Equal(1, copy.NumCards);
+            Assert.ThrowsAny<Exception>(() => copy.NextCard());
+            copy.Shuffle();
+            Assert.NotNull(copy.NextCard());
         }
     }
 }

@@ -320,6 +320,7 @@ namespace RoboRally
             int x = pos.X * s;
             int y = pos.Y * s;
             g.DrawImage(bitmap, x, y);
+            bitmap.Dispose();
 
             // Highlight if needed
             if (highlight)

@@ -115,7 +115,7 @@ namespace RoboRally
             for (int i = 0; i < cards.Count; i++)
                 p.cards.Add(new KeyValuePair<int, CardType>(cards[i].Key, cards[i].Value.Clone()));
             for (int i = 0; i < returned.Count; i++)
-                p.cards.Add(new KeyValuePair<int, CardType>(returned[i].Key, returned[i].Value.Clone()));
+                p.returned.Add(new KeyValuePair<int, CardType>(returned[i].Key, returned[i].Value.Clone()));
             return p;
         }
 

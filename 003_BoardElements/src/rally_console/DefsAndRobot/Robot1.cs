@@ -199,7 +199,7 @@ namespace RoboRally {
             if (lives > 0) lives--;
             AddShields(-1);
             aliveThisRound = false;
-            damage = 2;
+            Damage = 2;
             RobotPosition = ArchiveMarker;
         }
         public int Damage {

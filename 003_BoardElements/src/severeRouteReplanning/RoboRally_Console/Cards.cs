@@ -226,6 +226,7 @@ namespace RoboRally
             int dir = this.move > 0 ? -1 : 1;
             Position rp = r.RobotPosition;
             Direction d = r.Dir;
+            if (this.move < 0) d = d.Opposite();
 
             int temp = this.move;
             while (temp != 0)
