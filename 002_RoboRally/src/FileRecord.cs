@@ -37,7 +37,7 @@ namespace RoboRally
 				}
 
 				bw.Write(c);
-			} catch (Exception) {}
+			} catch (Exception) { throw; }
 		}
 
 		public bool ReadFromFile(BinaryReader br) {

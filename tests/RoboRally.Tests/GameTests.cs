@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace RoboRally.Tests
@@ -70,6 +71,40 @@ namespace RoboRally.Tests
                 Assert.True(loaded.Map.GetFlag(2, ref x, ref y));
             }
             File.Delete(file);
+        }
+
+        [Fact]
+        public void ARecordThatCannotBeWrittenIsNotTakenAsSaved()
+        {
+            FileRecord fr = new FileRecord();
+            fr.Write("a saved game");
+
+            using (BinaryWriter full = new BinaryWriter(new MemoryStream(new byte[8])))
+            {
+                Assert.ThrowsAny<System.Exception>(() => fr.WriteToFile(full));
+            }
+        }
+
+        [Fact]
+        public void CancellingTheMapScreenOfANewGameStartsNoGame()
+        {
+            using (MainForm f = new MainForm())
+            {
+                MakeBoardFieldForm map = Gui.Field<MakeBoardFieldForm>(f, "makeBoardFieldForm");
+                Gui.Field<ChooseRobotsForm>(f, "robotsForm").DialogResult = DialogResult.OK; // an earlier game was confirmed
+                Timer cancel = new Timer { Interval = 200 };
+                cancel.Tick += delegate
+                {
+                    if (!map.Visible) return;
+                    cancel.Stop();
+                    Gui.Call(map, "cancelButton_Click", map, System.EventArgs.Empty);
+                };
+                cancel.Start();
+
+                Gui.Call(f, "newGameToolStripMenuItem_Click", f, System.EventArgs.Empty);
+
+                Assert.Null(Gui.Field<GameCore>(f, "gc"));
+            }
         }
     }
 }

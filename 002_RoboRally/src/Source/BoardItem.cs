@@ -113,6 +113,7 @@ namespace RoboRally
             int x = this.pos.X * w;
             int y = this.pos.Y * w;
             g.DrawImage(tmp_bmp, x, y);
+            tmp_bmp.Dispose();
 
             if (this.highlight)
             {

@@ -44,7 +44,7 @@ namespace RoboRally
                 }
                 bw.Write(checksum);
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
         }
         public bool ReadFromFile(BinaryReader br)
         {

@@ -135,7 +135,7 @@ namespace RoboRally
             makeBoardFieldForm.ShowDialog();
             if (makeBoardFieldForm.DialogResult == DialogResult.OK)
                 robotsForm.ShowDialog();
-            if (robotsForm.DialogResult == DialogResult.OK)
+            if (makeBoardFieldForm.DialogResult == DialogResult.OK && robotsForm.DialogResult == DialogResult.OK)
             {
                 StartGame(makeBoardFieldForm.BoardField, robotsForm.Robots);
             }
@@ -705,6 +705,7 @@ namespace RoboRally
                 }
                 catch (Exception)
                 {
+                    MessageBox.Show("Unable to save game.");
                 }
             }
         }
