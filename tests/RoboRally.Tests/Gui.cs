@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using System.Reflection;
 
+// libgdiplus and pango are not safe to use from several threads at once: the window tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace RoboRally.Tests
 {
     // Reaches the window program's private parts the way its own event handlers do.
