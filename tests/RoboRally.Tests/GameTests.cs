@@ -59,7 +59,7 @@ namespace RoboRally.Tests
             {
                 GameCore saved = Gui.Field<GameCore>(f, "gc");
                 saved.PlayingRobots[1].RobotPosition = new Position(20, 20);
-                saved.PlayingRobots[1].Damage = 3;
+                saved.PlayingRobots[1].Damage = 6; // two registers locked with their cards
                 f.SaveGame(file, "test save");
 
                 g.LoadGame(file);
@@ -67,6 +67,7 @@ namespace RoboRally.Tests
                 GameCore loaded = Gui.Field<GameCore>(g, "gc");
                 Assert.Equal(saved.PlayingRobots.Select(r => (r.Id, r.PlayersName, r.RobotPosition, r.Dir, r.Lives, r.Damage, r.PCDriven)),
                     loaded.PlayingRobots.Select(r => (r.Id, r.PlayersName, r.RobotPosition, r.Dir, r.Lives, r.Damage, r.PCDriven)));
+                Assert.Equal(saved.Cards.NumCards, loaded.Cards.NumCards);
                 int x = 0, y = 0;
                 Assert.True(loaded.Map.GetFlag(2, ref x, ref y));
             }

@@ -362,7 +362,7 @@ namespace RoboRally {
             PowerDown = fr.ReadBool();
             AliveThisRound = fr.ReadBool();
             Lives = fr.ReadInt();
-            Damage = fr.ReadInt();
+            damage = fr.ReadInt();
             Shields = fr.ReadInt();
             ArchiveMarker = fr.ReadPosition();
             RobotPosition = fr.ReadPosition();
