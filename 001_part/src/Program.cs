@@ -253,10 +253,10 @@ namespace Evolution2
                             num8matchGamesPerSubject = Math.Abs(Int32.Parse(args[++i]));
                             break;
                         case "-E":
-                            String enginer = args[++i];
-                            if ((enginer.Length != 1) || ((enginer[0] != 'M') && (enginer[0] != 'D') && (enginer[0] != 'A')))
+                            String engine = args[++i];
+                            if ((engine.Length != 1) || ((engine[0] != 'M') && (engine[0] != 'D') && (engine[0] != 'A')))
                                 throw (new Exception());
-                            usedEngine = enginer[0];
+                            usedEngine = engine[0];
                             break;
 
                         default:
@@ -596,7 +596,7 @@ namespace Evolution2
         private class Game
         {
             public TimeSpan TimeElapsed = new TimeSpan();
-            public Int32 MaxTimeMilis;
+            public Int32 MaxTimeMillis;
 
             public EngineSettings[] Players = null;
             public String Map = "";
@@ -612,7 +612,7 @@ namespace Evolution2
                 es.CopyTo(Players);
                 Map = map;
                 Prices = prices;
-                MaxTimeMilis = es.Count * Program.gameTimeCoefA + Program.gameTimeCoefB;
+                MaxTimeMillis = es.Count * Program.gameTimeCoefA + Program.gameTimeCoefB;
             }
             
             // Logs rusults.
@@ -761,7 +761,7 @@ namespace Evolution2
                 private List<KeyValuePair<Int32, EngineSettings>> randomizer = 
                     new List<KeyValuePair<int, EngineSettings>>();
                 private StringBuilder sb = new StringBuilder();
-                private Games Games_;
+                private Games games;
                 private Stopwatch sw = new Stopwatch();
                 private ProcessStartInfo psi = new ProcessStartInfo(RoboRallyFN);
 
@@ -769,11 +769,11 @@ namespace Evolution2
                 {
                     get
                     {
-                        return Games_;
+                        return games;
                     }
                     set
                     {
-                        Games_ = value;
+                        games = value;
                     }
                 }
 
@@ -839,7 +839,7 @@ namespace Evolution2
                         Process p = Process.Start(psi);
                         
                         StreamReader sr = p.StandardOutput;
-                        if (p.WaitForExit(act.MaxTimeMilis))
+                        if (p.WaitForExit(act.MaxTimeMillis))
                         {
                             p.WaitForExit();
                             sw.Stop();

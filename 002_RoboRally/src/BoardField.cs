@@ -116,7 +116,7 @@ namespace RoboRally
 		        Direction d = Direction.Up;
 		        for (int i = 0; i < 4; i++)
 		        {
-			        Position newp = d.GetNexPos(p);
+			        Position newp = d.GetNextPos(p);
 			        if ( newp.X >= 0 && newp.X < SIZE &&
 				        newp.Y >= 0 && newp.Y < SIZE &&
 				        boards[newp.X, newp.Y] != null )

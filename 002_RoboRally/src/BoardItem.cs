@@ -53,7 +53,7 @@ namespace RoboRally
             get { return this.map; }
             set { this.map = value; }
         }
-        public bool Highligth
+        public bool Highlight
         {
             get { return this.highlight; }
             set { this.highlight = value; }
@@ -189,7 +189,7 @@ namespace RoboRally
             return null;
         }
 
-        public void RemoveStartpos()
+        public void RemoveStartPos()
         {
             for (int i = this.numElements - 1; i >= 0; --i)
                 if (this.elements[i] is StartPos)
@@ -400,7 +400,7 @@ namespace RoboRally
 
         }
 
-        protected static void CopyBimtmaps(BoardItem dest, BoardItem source)
+        protected static void CopyBitmaps(BoardItem dest, BoardItem source)
         {
 
             for (int i = 0; i < 6; ++i)

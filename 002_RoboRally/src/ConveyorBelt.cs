@@ -79,7 +79,7 @@ namespace RoboRally
         public override BoardItem Clone()
 		{
             BoardItem cb = this.CloneNB();
-            BoardItem.CopyBimtmaps(cb, this);
+            BoardItem.CopyBitmaps(cb, this);
 			return cb;
 		}
         

@@ -265,17 +265,17 @@ namespace RoboRally
                 if (chooseDirectionForm.DialogResult == DialogResult.OK)
                 {
                     Direction d = chooseDirectionForm.ChosenDirection;
-                    bool flag = false;
+                    bool allowed = false;
                     for (int i = 0; i < returnPositions.Count; ++i)
                     {
                         if (returnPositions[i].Position == pos && returnPositions[i].Direction == d)
                         {
-                            flag = true;
+                            allowed = true;
                             break;
                         }
                     }
 
-                    if (flag)
+                    if (allowed)
                     {
                         choosingRobot.RobotPosition = pos;
                         choosingRobot.Dir = d;
@@ -314,11 +314,11 @@ namespace RoboRally
             else if (State == mfState.Executing)
             {
                 if (gc.GetNextPhaseIdentifier() == "L2") AskShieldSacrificing();
-                bool b = gc.ExecuteNextPhase();
+                bool hasNextPhase = gc.ExecuteNextPhase();
                 mapView.Refresh();
                 miniMap.Refresh();
                 FocusOnNextMove(false);
-                if (b)
+                if (hasNextPhase)
                 {
                     CleanAfterPhaseExecuted();
                 }
@@ -853,7 +853,7 @@ namespace RoboRally
             }
 
             int actReg = gc.GetActExecutingRegister();
-            bool b = gc.ExecuteNextPhase();
+            bool hasNextPhase = gc.ExecuteNextPhase();
             if (actReg != gc.GetActExecutingRegister())
             {
                 playTimer.Enabled = false;
@@ -862,7 +862,7 @@ namespace RoboRally
                 mapView.UnselectAll();
                 regPanel.SelectRobot(null);
             }
-            if (b)
+            if (hasNextPhase)
             {
                 CleanAfterPhaseExecuted();
             }
@@ -898,8 +898,7 @@ namespace RoboRally
             {
                 if (selectOnly)
                 {
-                    Position[] pos = gc.GetAffectedPositions();
-                    while (playTimer.Enabled && ((pos = gc.GetAffectedPositions()) == null))
+                    while (playTimer.Enabled && gc.GetAffectedPositions() == null)
                     {
                         ExecutePhaseInTimer();
                     }
@@ -912,8 +911,7 @@ namespace RoboRally
                     ExecutePhaseInTimer();
 
                     // skip phases with no affected positions
-                    Position[] pos = gc.GetAffectedPositions();
-                    while (playTimer.Enabled && ((pos = gc.GetAffectedPositions()) == null))
+                    while (playTimer.Enabled && gc.GetAffectedPositions() == null)
                     {
                         ExecutePhaseInTimer();
                     }

@@ -38,7 +38,7 @@ namespace RoboRally
                 // For all neighbors
                 for (int i = 0; i < directions.Length; i++)
                 {
-                    Position neighbor = directions[i].GetNexPos(curr);
+                    Position neighbor = directions[i].GetNextPos(curr);
                     if (!gc.Map.HasWall(curr.X, curr.Y, directions[i]) && !gc.Map.IsPit(neighbor.X, neighbor.Y) &&
                         GetDistVal(neighbor, flagInd) == float.MinValue) // if we haven't explored it yet
                     {
@@ -55,7 +55,7 @@ namespace RoboRally
                     for (int direction = 0; direction < 4; direction++)
                     {
                         Direction dir = (Direction)direction;
-                        Position itemPos = dir.GetNexPos(new Position(x, y));
+                        Position itemPos = dir.GetNextPos(new Position(x, y));
                         
                         // is there an item in that direction without a wall in between,
                         // and is the value here below the item's value

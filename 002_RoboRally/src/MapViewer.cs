@@ -95,7 +95,7 @@ namespace RoboRally {
 			pv.Image = b;
 			pv.MouseClick += new MouseEventHandler(MapClick);
 			pv.MouseDoubleClick += new MouseEventHandler(MapClick);
-			pv.SizeChanged += new EventHandler(OnPVSizeChanged); ;
+			pv.SizeChanged += new EventHandler(OnPVSizeChanged);
 			pv.ImagePositionChanged += new PictureViewer.ImagePositionChangedEvent(ImagePositionChange);
 			pv.MouseMove += new MouseEventHandler(MouseMove);
 			
@@ -274,7 +274,7 @@ namespace RoboRally {
 
 		public bool IsSelected(Position p) {
 			BoardItem b = map.GetItem(p.X, p.Y);
-			return b != null && b.Highligth;
+			return b != null && b.Highlight;
 		}
 
 		public void Dispose() {

@@ -26,7 +26,7 @@ namespace RoboRally
         public override BoardItem Clone()
         {
              BoardItem cloned = this.CloneNB();
-             BoardItem.CopyBimtmaps(cloned, this);
+             BoardItem.CopyBitmaps(cloned, this);
              return cloned;
         }
     }

@@ -155,7 +155,7 @@ namespace RoboRally
 			else if (n == Node.PIT)
 				return "[PIT]";
 			else
-				return Pos2Str((int)n.X, (int)n.Y, n.Direction);
+				return Pos2Str(n.X, n.Y, n.Direction);
 		}
 
 		private string Edge2Str(Node n, int edge, int flagInd)
@@ -166,8 +166,8 @@ namespace RoboRally
 			else if (successor == Node.PIT)
 				return "[PIT]";
 			else
-				return Pos2Str((int)successor.X, (int)successor.Y, successor.Direction) +
-					" " + positionValues[flagInd][(int)n.Direction][n.X, n.Y].SuccesorProbability[edge].ToString("G6");
+				return Pos2Str(successor.X, successor.Y, successor.Direction) +
+					" " + positionValues[flagInd][(int)n.Direction][n.X, n.Y].SuccessorProbability[edge].ToString("G6");
 		}
 
 		private void WriteTwoNodes(StreamWriter sw, int y, Direction d1, Direction d2, string horizLine2,
@@ -227,9 +227,9 @@ namespace RoboRally
 
 				sw.Write('#');
 				sw.Write('|');
-				sw.Write(AddSpaces("PD: " + NodePos2Str(n1.PD_Succesor), halfCellWidth));
+				sw.Write(AddSpaces("PD: " + NodePos2Str(n1.PowerDownSuccessor), halfCellWidth));
 				sw.Write('|');
-				sw.Write(AddSpaces("PD: " + NodePos2Str(n2.PD_Succesor), halfCellWidth));
+				sw.Write(AddSpaces("PD: " + NodePos2Str(n2.PowerDownSuccessor), halfCellWidth));
 				sw.Write('|');
 			}
 			sw.WriteLine();
@@ -342,7 +342,7 @@ namespace RoboRally
 			/// <summary>
 			/// The node that is the successor graph node when the robot chooses to power down.
 			/// </summary>
-			public Node PD_Succesor = null;
+			public Node PowerDownSuccessor = null;
 
 			public Node(byte x, byte y, Direction d)
 			{
@@ -380,7 +380,7 @@ namespace RoboRally
 		protected struct PositionQuality
 		{
 			public float Value;
-			public float[] SuccesorProbability; // we'll use the opponent's card probabilities to estimate the probabilities of moving to individual successors.
+			public float[] SuccessorProbability; // we'll use the opponent's card probabilities to estimate the probabilities of moving to individual successors.
 		}
 
 		/// <summary>
@@ -519,7 +519,7 @@ namespace RoboRally
 		{
 			string s = sr.ReadLine();
 			if (s == null)
-				return (int)0;
+				return 0;
 			else
 			{
 				int val;
@@ -564,7 +564,7 @@ namespace RoboRally
 			{
 				if (map.GetFlag(i + 1, ref flagX, ref flagY))
 				{
-					flags.Add(new FlagInfo(i + 1, (int)flagX, (int)flagY));
+					flags.Add(new FlagInfo(i + 1, flagX, flagY));
 					positionValues[i] = new PositionQuality[4][,];
 					for (int j = 0; j < 4; ++j)
 						positionValues[i][j] = new PositionQuality[36, 36];
@@ -638,9 +638,9 @@ namespace RoboRally
 							gc.InitiateRound();
 							gc.ExecutePhases(0);
 							if (r.Lives < 3)
-								graph[dir][x][y].PD_Succesor = Node.PIT;
+								graph[dir][x][y].PowerDownSuccessor = Node.PIT;
 							else
-								graph[dir][x][y].PD_Succesor = graph[(int)r.Dir][r.RobotPosition.X][r.RobotPosition.Y];
+								graph[dir][x][y].PowerDownSuccessor = graph[(int)r.Dir][r.RobotPosition.X][r.RobotPosition.Y];
 						}
 					}
 				}
@@ -691,7 +691,7 @@ namespace RoboRally
 									}
 								}
 								// now calculate probabilities
-								float[] probs = val[dir][x, y].SuccesorProbability = new float[NUM_CARDS];
+								float[] probs = val[dir][x, y].SuccessorProbability = new float[NUM_CARDS];
 								if (probSum > 0)
 								{
 									for (int j = 0; j < NUM_CARDS; ++j)
@@ -866,7 +866,7 @@ namespace RoboRally
 			}
 			else
 			{
-				float[] posProbs = frbQualities[(int)node.Direction][node.X, node.Y].SuccesorProbability;
+				float[] posProbs = frbQualities[(int)node.Direction][node.X, node.Y].SuccessorProbability;
 				for (int cardInd = 0; cardInd < node.Successors.Length; ++cardInd)
 				{
 					Node succ = node.Successors[cardInd];
@@ -886,7 +886,7 @@ namespace RoboRally
 					float val2 = succProb * robotLaserCost;
 					while (!frbMap.HasWall(pos.X, pos.Y, succ.Direction))
 					{
-						pos = DirectionExtensions.GetNexPos(succ.Direction, pos);
+						pos = succ.Direction.GetNextPos(pos);
 						if (frbMap.IsPit(pos.X, pos.Y))
 							break;
 						registerPositionVals[depth][pos.X, pos.Y] += val2;
@@ -1127,7 +1127,7 @@ namespace RoboRally
 				int totalLaserHits = 0;
 				for (int i = 0; i < 5; ++i)
 				{
-					node = node.PD_Succesor;
+					node = node.PowerDownSuccessor;
 					if (node != Node.PIT)
 					{
 						totalLaserHits += m.GetItem(node.X, node.Y).GetNumPassingLasers();

@@ -362,7 +362,7 @@ namespace RoboRally
             int n = num - 1;
             if (starts[n].X != -1)
             {
-                board[starts[n].X, starts[n].Y].RemoveStartpos();
+                board[starts[n].X, starts[n].Y].RemoveStartPos();
                 starts[n].X = -1;
             }
         }

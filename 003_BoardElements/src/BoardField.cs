@@ -97,9 +97,9 @@ namespace RoboRally
                     contextMenus[i, j] = new ContextMenuStrip();
                     picBoxes[i, j].ContextMenuStrip = contextMenus[i, j];
                     contextMenus[i, j].Tag = i * SIZE + j;
-                    contextMenus[i, j].Items.Add("Rotate clockwise 90", (Image)null, contextMenu_RotateClockwise);
-                    contextMenus[i, j].Items.Add("Rotate counter clockwise 90", (Image)null, contextMenu_RotateCounterClockwise);
-                    contextMenus[i, j].Items.Add("Remove board", (Image)null, contextMenu_RemoveBoard);
+                    contextMenus[i, j].Items.Add("Rotate clockwise 90", null, contextMenu_RotateClockwise);
+                    contextMenus[i, j].Items.Add("Rotate counter clockwise 90", null, contextMenu_RotateCounterClockwise);
+                    contextMenus[i, j].Items.Add("Remove board", null, contextMenu_RemoveBoard);
 		    // Kontextove menu je normalne vypnute
                     contextMenus[i, j].Enabled = false;
                 }
@@ -146,7 +146,7 @@ namespace RoboRally
                     Direction d = Direction.Up;
                     for (i = 0; i < 4; i++)
                     {
-                        Position newPos = d.GetNexPos(p);
+                        Position newPos = d.GetNextPos(p);
                         if ((newPos.X >= 0) && (newPos.X < 3) && (newPos.Y >= 0) && (newPos.Y < 3) && (boards[newPos.X, newPos.Y] != null))
                         {
                             q.Enqueue(newPos);

@@ -106,7 +106,6 @@ namespace RoboRally
                             continue;
                         }
 
-                        int count = 0;
                         while (begin <= end)
                         {
                             MotionCard mc = null;
@@ -139,9 +138,7 @@ namespace RoboRally
                             }
                             cPackage.AddCard(mc);
                             begin += each;
-                            count += 1;
                         }
-                        GC.KeepAlive(count);
                     }
                 }
 
@@ -234,7 +231,7 @@ namespace RoboRally
                 temp += dir;
                 if (!m.HasWall(rp.X, rp.Y, d))
                 {
-                    rp = d.GetNexPos(rp);
+                    rp = d.GetNextPos(rp);
                     if (m.IsPit(rp.X, rp.Y))
                     {
                         break;

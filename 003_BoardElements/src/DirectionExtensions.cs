@@ -36,7 +36,7 @@ namespace RoboRally
 		{
 			return (Direction) (((int)(d) + 2) % 4);			
 		}
-		public static Position GetNexPos(this Direction d, Position p)
+		public static Position GetNextPos(this Direction d, Position p)
 		{
 			return new Position(p.X + directions[(int)d].X, p.Y + directions[(int)d].Y);
 		}

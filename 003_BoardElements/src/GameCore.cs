@@ -24,7 +24,7 @@ namespace RoboRally
         /// </summary>
         private int nextPhase;
 
-        private bool returnCardsFromDeadRoobots = true;
+        private bool returnCardsFromDeadRobots = true;
 
         private Position[] eightDirs =
         {
@@ -182,7 +182,7 @@ namespace RoboRally
             Map.GetStartPos(si.StartPosNum, ref x, ref y);
             r.RobotPosition = r.ArchiveMarker = new Position(x, y);
         }
-        public bool retCFDR { get { return returnCardsFromDeadRoobots; } set { returnCardsFromDeadRoobots = value; } }
+        public bool ReturnCardsFromDeadRobots { get { return returnCardsFromDeadRobots; } set { returnCardsFromDeadRobots = value; } }
         public bool IsAliveRobotAt(Position p)
         {
             for (int i = 0; i < PlayingRobots.Count; i++)
@@ -234,7 +234,7 @@ namespace RoboRally
             r.PowerDown = false;
             r.PowerDownNextRound = false;
             
-            if (returnCardsFromDeadRoobots)
+            if (returnCardsFromDeadRobots)
             {
                 for (int k = 0; k < 5; k++)
                 {
@@ -377,7 +377,7 @@ namespace RoboRally
                     PlayingRobots[i].PowerDown = false;
                 }
                 
-                if (returnCardsFromDeadRoobots)
+                if (returnCardsFromDeadRobots)
                 {
                     for (int k = 0; k < 5; k++)
                     {
@@ -634,7 +634,7 @@ namespace RoboRally
                     if (gc.Map.HasItem(alive[i].RobotPosition.X, alive[i].RobotPosition.Y) && (c1 = gc.Map.GetItem(alive[i].RobotPosition.X, alive[i].RobotPosition.Y) as ConveyorBelt) != null && (!expressOnly || c1.Express)
                         && !gc.Map.HasWall(alive[i].RobotPosition.X, alive[i].RobotPosition.Y, c1.Output))
                     {
-                        Position newPos = (c1.Output).GetNexPos(alive[i].RobotPosition);
+                        Position newPos = c1.Output.GetNextPos(alive[i].RobotPosition);
                         Direction newDir = alive[i].Dir;
                         if (gc.Map.HasItem(newPos.X, newPos.Y) && (c2 = gc.Map.GetItem(newPos.X, newPos.Y) as ConveyorBelt) != null && (!expressOnly || c2.Express) && c2.IsInput(c1.Output))
                         {
@@ -1033,7 +1033,7 @@ namespace RoboRally
                         {
                             break;
                         }
-                        next = d.GetNexPos(endPos);
+                        next = d.GetNextPos(endPos);
                     }
                     while (!gc.Map.HasWall(endPos.X, endPos.Y, d) && gc.Map.HasItem(next.X, next.Y));
                 }
@@ -1046,7 +1046,7 @@ namespace RoboRally
                         bool hit = false;
                         while (!hit && !gc.Map.HasWall(endpos.X, endpos.Y, d) && gc.Map.HasItem(endpos.X, endpos.Y))
                         {
-                            endpos = d.GetNexPos(endpos);
+                            endpos = d.GetNextPos(endpos);
                             for(int j = 0; j < alive.Count; j++)
                             {
                                 if(endpos == alive[j].RobotPosition)

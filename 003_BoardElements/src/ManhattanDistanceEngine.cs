@@ -39,7 +39,7 @@ namespace RoboRally
 
                 for (int i = 0; i < 4; ++i)
                 {
-                    Position neighbour = DirectionExtensions.GetNexPos(directions[i], current);
+                    Position neighbour = directions[i].GetNextPos(current);
                     if (!gc.Map.HasWall(current.X, current.Y, directions[i]) && !gc.Map.IsPit(neighbour.X, neighbour.Y) &&
                         (GetDistVal(neighbour, flagInd) == float.MinValue))
                     {
@@ -56,7 +56,7 @@ namespace RoboRally
                     for (int d = 0; d < 4; ++d)
                     {
                         Direction cur_dir = (Direction)d;
-                        Position p1 = DirectionExtensions.GetNexPos(cur_dir, new Position(x, y));
+                        Position p1 = cur_dir.GetNextPos(new Position(x, y));
                         if (!gc.Map.IsPit(x, y) && !gc.Map.HasWall(x, y, cur_dir) && gc.Map.HasItem(p1.X, p1.Y))
                         {
                             if (field[d][x, y].Value < GetMaxDistVal(p1, flagInd))

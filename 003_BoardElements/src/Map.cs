@@ -89,7 +89,7 @@ namespace RoboRally
                                 item = GetItem(p.X, p.Y);
                                 item.AddPassingLasers(dir, l.Damage);
                                 if (HasWall(p.X, p.Y, dir)) break;
-                                p = dir.GetNexPos(p);
+                                p = dir.GetNextPos(p);
                             } while (HasItem(p.X, p.Y));
                         }
                     }
@@ -163,14 +163,14 @@ namespace RoboRally
         {
             if (board[x, y] != null)
             {
-                board[x, y].Highligth = true;
+                board[x, y].Highlight = true;
             }
         }
         public void UnselectItem(int x, int y)
         {
             if (board[x, y] != null)
             {
-                board[x, y].Highligth = false;
+                board[x, y].Highlight = false;
             }
         }
         /// <param name="x">x of pixel of bitmap</param>
@@ -216,7 +216,7 @@ namespace RoboRally
             int i = num - 1;
             if (starts[i] != null)
             {
-                board[starts[i].X, starts[i].Y].RemoveStartpos();
+                board[starts[i].X, starts[i].Y].RemoveStartPos();
                 starts[i] = null;
             }
         }
@@ -294,7 +294,7 @@ namespace RoboRally
         }
         public bool HasWall(int x, int y, Direction dir)
         {
-            Position p = dir.GetNexPos(new Position(x,y));
+            Position p = dir.GetNextPos(new Position(x,y));
             return (HasItem(x, y) && board[x, y].HasWall(dir)) || (HasItem(p.X,p.Y) && board[p.X, p.Y].HasWall(dir.Opposite()));
         }
         public BoardItem GetItem(int x, int y)

@@ -49,7 +49,7 @@ namespace RoboRally {
             positions.Add(r.RobotPosition);
             int dir = move > 0 ? -1 : 1;
             Position pos = r.RobotPosition;
-            if (move < 0) d = DirectionExtensions.Opposite(d);
+            if (move < 0) d = d.Opposite();
             int counter = move;
             Position lastPit = pos;
             bool testLastPit = true;
@@ -59,17 +59,17 @@ namespace RoboRally {
             while (counter != 0) {
                 counter += dir;
                 if (testLastPit && m.HasWall(lastPit.X, lastPit.Y, d)) break;
-                pos = DirectionExtensions.GetNexPos(d, pos);
+                pos = d.GetNextPos(pos);
 
                 if (m.HasItem(pos.X, pos.Y)) {
                     positions.Add(pos);
                 }
 
                 if (testLastPit) {
-                    Position tmpPos = DirectionExtensions.GetNexPos(d, lastPit);
+                    Position tmpPos = d.GetNextPos(lastPit);
                     while (gc.IsAliveRobotAt(tmpPos) && !m.HasWall(lastPit.X, lastPit.Y, d)) {
                         lastPit = tmpPos;
-                        tmpPos = DirectionExtensions.GetNexPos(d, tmpPos);
+                        tmpPos = d.GetNextPos(tmpPos);
                     }
                     lastPit = tmpPos;
                 }
@@ -268,7 +268,7 @@ namespace RoboRally {
             if (gc.Map.HasWall(RobotPosition.X, RobotPosition.Y, dir)) {
                 return false;
             }
-            Position pos = DirectionExtensions.GetNexPos(dir, RobotPosition);
+            Position pos = dir.GetNextPos(RobotPosition);
             Robot r = gc.GetRobot(pos);
             if (r == null || r.Move(dir)) {
                 RobotPosition = pos;

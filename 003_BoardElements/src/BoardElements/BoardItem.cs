@@ -247,7 +247,7 @@ namespace RoboRally
         /// <summary>
         /// Gets or sets if this board item is highlighted
         /// </summary>
-        public bool Highligth
+        public bool Highlight
         {
             get
             {
@@ -380,7 +380,7 @@ namespace RoboRally
         /// <summary>
         /// Removes the start position if there is one
         /// </summary>
-        public void RemoveStartpos()
+        public void RemoveStartPos()
         {
             for (int i = numElements - 1; i >= 0; i--)
                 if (elements[i] is StartPos)
@@ -623,7 +623,7 @@ namespace RoboRally
         /// </summary>
         /// <param name="source">Source board item</param>
         /// <param name="dest">Destination board item</param>
-        protected static void CopyBimtmaps(BoardItem dest, BoardItem source)
+        protected static void CopyBitmaps(BoardItem dest, BoardItem source)
         {
             for (int i = 0; i < 6; i++)
             {

@@ -123,7 +123,7 @@ namespace RoboRally
         public override BoardItem Clone()
         {
             BoardItem res = CloneNB();
-            CopyBimtmaps(res, this);
+            CopyBitmaps(res, this);
             return res;
         }
 
@@ -133,7 +133,7 @@ namespace RoboRally
         public override void Rotate90DegClockwise()
         {
             base.Rotate90DegClockwise();
-            Output = DirectionExtensions.NextCW(Output);
+            Output = Output.NextCW();
             bool temp = inputs[3];
             for (int i = 3; i > 0; i--)
             {
@@ -148,7 +148,7 @@ namespace RoboRally
         public override void Rotate90DegCounterClockwise()
         {
             base.Rotate90DegCounterClockwise();
-            Output = DirectionExtensions.NextCCW(Output);
+            Output = Output.NextCCW();
             bool temp = inputs[0];
             for (int i = 0; i < 3; i++)
             {

@@ -13,7 +13,7 @@ namespace RoboRally {
                 int size = BoardItem.GetSizeFromZoom(zoom);
                 int wall = Wall.GetWallWidth(zoom);
                 int cellSize = size - wall * 2;
-                Font font = new Font(FontFamily.GenericMonospace, (float)((cellSize / 2) + 3));
+                Font font = new Font(FontFamily.GenericMonospace, cellSize / 2 + 3);
                 for (int i = 0; i < NUM_FLAGS; i++) {
                     pics[zoom, i] = new Bitmap(size, size);
                     Graphics g = Graphics.FromImage(pics[zoom, i]);

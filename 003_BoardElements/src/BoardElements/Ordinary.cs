@@ -51,7 +51,7 @@ namespace RoboRally
         public override BoardItem Clone()
         {
             BoardItem res = CloneNB();
-            CopyBimtmaps(res, this);
+            CopyBitmaps(res, this);
             return res;
         }
     }

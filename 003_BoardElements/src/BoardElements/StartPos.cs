@@ -14,11 +14,11 @@ namespace RoboRally {
                 int size = BoardItem.GetSizeFromZoom(zoom);
                 int cellSize = size - 2 * zoom;
                 int halfSize = (size / 2) + 1;
-                Font font = new Font(FontFamily.GenericMonospace, (float)(cellSize / 2));
+                Font font = new Font(FontFamily.GenericMonospace, cellSize / 2);
                 for (int i = 0; i < NUM_STARTS; i++) {
                     pics[zoom, i] = new Bitmap(size, size);
                     Graphics g = Graphics.FromImage(pics[zoom, i]);
-                    g.DrawEllipse(new Pen(Brushes.Black, (float)(2 * zoom + 1)), zoom, zoom, cellSize - 1, cellSize - 1);
+                    g.DrawEllipse(new Pen(Brushes.Black, 2 * zoom + 1), zoom, zoom, cellSize - 1, cellSize - 1);
                     g.DrawString((i + 1).ToString(), font, Brushes.Black, halfSize, halfSize, sf);
                     g.Dispose();
                 }
