@@ -25,7 +25,7 @@ namespace RoboRally
 		private static int[] highlightWidth = new int[]{1, 2, 4, 6, 8, 10};
 		private static Brush highlightBrush = Brushes.Aqua;
 		public const int NUM_CYCLES = 5;
-		private Bitmap[] pics = new Bitmap[6];
+		private Bitmap[] pics = new Bitmap[ZOOMS];
 		private static int[] LASER_WIDTHS = new Int32[] { 1, 2, 4, 5, 6, 7 };
 		#endregion
         #region properties
@@ -245,7 +245,7 @@ namespace RoboRally
 
         public void LoadPictures(string pictures)
         {
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < ZOOMS; ++i)
                 this.pics[i] = new Bitmap("./img/" + pictures + "/" + i + ".png");
         }
 
@@ -403,7 +403,7 @@ namespace RoboRally
         protected static void CopyBitmaps(BoardItem dest, BoardItem source)
         {
 
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < ZOOMS; ++i)
             {
                 dest.pics[i] = new Bitmap(source.pics[i]);
             }
@@ -416,7 +416,7 @@ namespace RoboRally
             {
                 dest.elements[i] = source.elements[i].Clone();
             }
-            for (int i = 0; i < 6; ++i)
+            for (int i = 0; i < ZOOMS; ++i)
             {
                 dest.pics[i] = source.pics[i];
             }

@@ -50,7 +50,7 @@ namespace RoboRally
             picBoxes = new PictureBox[tempBoards.Count];
             labels = new Label[tempBoards.Count];
 
-            int size = 12 * BoardItem.GetSizeFromZoom(0) + margin * 2;
+            int size = BoardItem.BOARD_SIZE * BoardItem.GetSizeFromZoom(0) + margin * 2;
 
             i = 0;
             foreach (Board b in tempBoards)

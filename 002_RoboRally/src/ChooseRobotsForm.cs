@@ -12,12 +12,12 @@ namespace RoboRally
         {
             InitializeComponent();
 
-            robotNames = new Label[8];
-            playersNames = new TextBox[8];
-            states = new ComboBox[8];
-            positions = new DomainUpDown[8];
+            robotNames = new Label[Robot.NUM_ROBOTS];
+            playersNames = new TextBox[Robot.NUM_ROBOTS];
+            states = new ComboBox[Robot.NUM_ROBOTS];
+            positions = new DomainUpDown[Robot.NUM_ROBOTS];
 
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < Robot.NUM_ROBOTS; ++i)
             {
                 robotNames[i] = new Label();
                 robotNames[i].Parent = this;
@@ -47,9 +47,9 @@ namespace RoboRally
                 positions[i].Parent = this;
                 positions[i].Left = label4.Left;
                 positions[i].Top = 35 + i * 30;
-                for (int j = 8; j >= 1; --j)
+                for (int j = StartPos.NUM_STARTS; j >= 1; --j)
                     positions[i].Items.Add(j);
-                positions[i].SelectedIndex = 8 - i - 1;
+                positions[i].SelectedIndex = StartPos.NUM_STARTS - i - 1;
                 positions[i].ReadOnly = true;
             }
 
@@ -65,10 +65,10 @@ namespace RoboRally
 
         private void button1_Click(object sender, EventArgs e)
         {
-            var usedPositions = new bool[8];
+            var usedPositions = new bool[StartPos.NUM_STARTS];
             int howManyPlayers = 0;
             Robots.Clear();
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < Robot.NUM_ROBOTS; ++i)
             {
                 if (states[i].SelectedIndex != 0)
                 {

@@ -7,7 +7,7 @@ namespace RoboRally
     {
         private const int MAX_PASSES_PER_NODE = 100;
         private Direction[] directions = new Direction[] {Direction.Up, Direction.Right, Direction.Down, Direction.Left,};
-        private ProbNode[, ,] probs = new ProbNode[4, 36, 36];
+        private ProbNode[, ,] probs = new ProbNode[NUM_DIRECTIONS, Map.SIZE, Map.SIZE];
 
         #region Constructors
         public DynaProgEngine()
@@ -24,11 +24,11 @@ namespace RoboRally
 
         private void CreateProbNodes()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < NUM_DIRECTIONS; i++)
             {
-                for (int j = 0; j < 36; j++)
+                for (int j = 0; j < Map.SIZE; j++)
                 {
-                    for (int k = 0; k < 36; k++)
+                    for (int k = 0; k < Map.SIZE; k++)
                     {
                         probs[i, j, k] = new ProbNode();
                     }
@@ -48,7 +48,7 @@ namespace RoboRally
             List<KeyValuePair<ProbNode, ReverseNode>> updated = new List<KeyValuePair<ProbNode, ReverseNode>>();
 
             // first initialize the flag nodes
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < NUM_DIRECTIONS; i++)
             {
                 ProbNode pn = probs[i, flg.X, flg.Y];
                 pn.MinCardDist = 0;
@@ -61,7 +61,7 @@ namespace RoboRally
             {
                 // For cardDist = 0, we start from 0
                 // For cardDist != 0, the flag nodes are skipped
-                int startInd = (cardDist == 0 ? 0 : 4);
+                int startInd = (cardDist == 0 ? 0 : NUM_DIRECTIONS);
                 int count = updated.Count;
                 sbyte newCardDist = (sbyte)(cardDist + 1);
 
@@ -107,11 +107,11 @@ namespace RoboRally
                 }
             }
 
-            for (int direction = 0; direction < 4; ++direction)
+            for (int direction = 0; direction < NUM_DIRECTIONS; ++direction)
             {
-                for (int x = 0; x < 36; ++x)
+                for (int x = 0; x < Map.SIZE; ++x)
                 {
-                    for (int y = 0; y < 36; ++y)
+                    for (int y = 0; y < Map.SIZE; ++y)
                     {
                         float newMove = 0;
                         ProbNode tmpProb = probs[direction, x, y];
@@ -143,11 +143,11 @@ namespace RoboRally
         private void ClearDistVals(int flagInd)
         {
             PositionQuality[][,] posVals = positionValues[flagInd];
-            for (int dir = 0; dir < 4; dir++)
+            for (int dir = 0; dir < NUM_DIRECTIONS; dir++)
             {
-                for (int x = 0; x < 36; x++)
+                for (int x = 0; x < Map.SIZE; x++)
                 {
-                    for (int y = 0; y < 36; y++)
+                    for (int y = 0; y < Map.SIZE; y++)
                     {
                         posVals[dir][x, y].Value = float.MinValue;
                         probs[dir, x, y].Reset();

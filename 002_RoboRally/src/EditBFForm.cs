@@ -17,7 +17,7 @@ namespace RoboRally
         private int sX = -1, sY = 0;
         private int rcX, rcY;
         private BoardField bf = null;
-        private PictureBox[] flagBoxes = new PictureBox[8], startBoxes = new PictureBox[8];
+        private PictureBox[] flagBoxes = new PictureBox[Flag.NUM_FLAGS], startBoxes = new PictureBox[StartPos.NUM_STARTS];
 
         public EditBFForm()
         {
@@ -25,7 +25,7 @@ namespace RoboRally
 
             int zoom = BoardItem.GetSizeFromZoom(2);
 
-            int dim = zoom * 36 + 2 * margin;
+            int dim = zoom * Map.SIZE + 2 * margin;
             pictureBox1.Image = new Bitmap(dim, dim);
             pictureBox1.AllowDrop = true;
 
@@ -83,12 +83,12 @@ namespace RoboRally
         private void button2_Click(object sender, EventArgs e)
         {
             int x = 0, y = 0;
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Flag.NUM_FLAGS; i++)
                 if (map.GetFlag(i + 1, ref x, ref y))
                     bf.SetFlag(i + 1, x, y);
                 else
                     bf.RemoveFlag(i + 1);
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < StartPos.NUM_STARTS; i++)
                 if (map.GetStartPos(i + 1, ref x, ref y))
                     bf.SetStartPos(i + 1, x, y);
                 else

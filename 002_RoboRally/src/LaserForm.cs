@@ -14,11 +14,11 @@ namespace RoboRally
         {
             InitializeComponent();
 
-            labels = new Label[8][];
-            cBoxes = new ComboBox[8];
+            labels = new Label[Robot.NUM_ROBOTS][];
+            cBoxes = new ComboBox[Robot.NUM_ROBOTS];
 
             int top = label1.Bottom + 20;
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Robot.NUM_ROBOTS; i++)
             {
                 labels[i] = new Label[2];
                 for (int j = 0; j < 2; j++)
@@ -59,7 +59,7 @@ namespace RoboRally
             if (robots != null)
             {
                 int i;
-                for (i = 0; i < robots.Count && i < 8; i++)
+                for (i = 0; i < robots.Count && i < Robot.NUM_ROBOTS; i++)
                 {
                     labels[i][0].Text = robots[i].FullName;
                     labels[i][1].Text = robots[i].LaserHits.ToString();
@@ -88,7 +88,7 @@ namespace RoboRally
                         cBoxes[i].Enabled = false;
                     }
                 }
-                while (i < 8)
+                while (i < Robot.NUM_ROBOTS)
                 {
                     labels[i][0].Visible = false;
                     labels[i][1].Visible = false;
@@ -108,7 +108,7 @@ namespace RoboRally
         {
             if (robots == null)
                 return;
-            for (int i = 0; i < robots.Count && i < 8; i++)
+            for (int i = 0; i < robots.Count && i < Robot.NUM_ROBOTS; i++)
             {
                 if (cBoxes[i].Enabled)
                 {

@@ -358,7 +358,7 @@ namespace RoboRally
                 // save cards to robot if power on
                 if (!choosingRobot.PowerDown)
                 {
-                    for (int i = 0; i < 5; ++i)
+                    for (int i = 0; i < Registers.NUM_REGISTERS; ++i)
                     {
                         if (choosingRobot.Registers[i].Card == null)
                         {
@@ -458,7 +458,7 @@ namespace RoboRally
                     choosingRobot.PowerDownNextRound = robotCpy.PowerDownNextRound;
                     if (!choosingRobot.PowerDown)
                     {
-                        for (int i = 0; i < 5; ++i)
+                        for (int i = 0; i < Registers.NUM_REGISTERS; ++i)
                         {
                             choosingRobot.Registers[i].Card = robotCpy.Registers[i].Card.Clone();
                         }
@@ -466,7 +466,7 @@ namespace RoboRally
                         for (int i = 0; i < tmpCards.Count; ++i)
                         {
                             bool found = false;
-                            for (int j = 0; j < 5; ++j)
+                            for (int j = 0; j < Registers.NUM_REGISTERS; ++j)
                             {
                                 if (tmpCards[i].Equals(choosingRobot.Registers[j].Card) && !choosingRobot.Registers[j].Locked)
                                 {

@@ -48,11 +48,11 @@ namespace RoboRally
                 }
             }
 
-            for (int x = 0; x < 36; x++)
+            for (int x = 0; x < Map.SIZE; x++)
             {
-                for (int y = 0; y < 36; y++)
+                for (int y = 0; y < Map.SIZE; y++)
                 {
-                    for (int direction = 0; direction < 4; direction++)
+                    for (int direction = 0; direction < NUM_DIRECTIONS; direction++)
                     {
                         Direction dir = (Direction)direction;
                         Position itemPos = dir.GetNextPos(new Position(x, y));
@@ -72,11 +72,11 @@ namespace RoboRally
         private void ClearDistVals(int flagInd)
         {
             PositionQuality[][,] posVals = positionValues[flagInd];
-            for (int dir = 0; dir < 4; dir++)
+            for (int dir = 0; dir < NUM_DIRECTIONS; dir++)
             {
-                for (int x = 0; x < 36; x++)
+                for (int x = 0; x < Map.SIZE; x++)
                 {
-                    for (int y = 0; y < 36; y++)
+                    for (int y = 0; y < Map.SIZE; y++)
                     {
                         posVals[dir][x, y].Value = float.MinValue;
                     }

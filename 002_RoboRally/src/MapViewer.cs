@@ -25,11 +25,11 @@ namespace RoboRally {
 				return zoom;
 			}
 			set {
-				if (value >= 0 && value < 6) {
+				if (value >= 0 && value < BoardItem.ZOOMS) {
 					map.Zoom = value;
 					zoom = value;
 					Refresh();
-					int w = 36 * BoardItem.GetSizeFromZoom(zoom);
+					int w = Map.SIZE * BoardItem.GetSizeFromZoom(zoom);
 					pv.ShownSize = new Point(w, w);
 				}
 			}
@@ -86,7 +86,7 @@ namespace RoboRally {
 		List<Position> selected = new List<Position>();
 
 		public MapViewer(Form f, GameCore gc) {
-			int n = 36 * BoardItem.GetSizeFromZoom(5);
+			int n = Map.SIZE * BoardItem.GetSizeFromZoom(5);
 
 			Bitmap b = new Bitmap(n, n);
 
@@ -148,7 +148,7 @@ namespace RoboRally {
 					int x = (e.X - bw + imgPos.X) / isz;
 					int y = (e.Y - bw + imgPos.Y) / isz;
 
-					if (x >= 0 && x < 36 && y >= 0 && y < 36) {
+					if (x >= 0 && x < Map.SIZE && y >= 0 && y < Map.SIZE) {
 						Click(this, new Position(x, y));
 					}
 				}

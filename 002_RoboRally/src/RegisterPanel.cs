@@ -76,7 +76,7 @@ namespace RoboRally
         }
         public void ShowRegister(int register)
         {
-            System.Diagnostics.Debug.Assert(register >= 0 && register < 5);
+            System.Diagnostics.Debug.Assert(register >= 0 && register < Registers.NUM_REGISTERS);
             for (int i = 0; i < robots.Count; ++i)
             {
                 if (robots[i].AliveThisRound)

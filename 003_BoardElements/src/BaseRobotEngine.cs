@@ -42,23 +42,23 @@ namespace RoboRally
 			PositionQuality[][,] arr = positionValues[flagInd];
 			string horizLine = new string('-', 25);
 			string stringFormat = "G6";
-			for (int y = 0; y < 36; ++y)
+			for (int y = 0; y < Map.SIZE; ++y)
 			{
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('+');
 					sw.Write(horizLine);
 				}
 				sw.WriteLine();
 
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('|');
 					sw.Write(AddSpaces("[" + x.ToString() + ", " + y.ToString() + "]", 25));
 				}
 				sw.WriteLine();
 
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('|');
 					sw.Write(AddSpaces(arr[(int)Direction.Up][x, y].Value.ToString(stringFormat), 12));
@@ -66,7 +66,7 @@ namespace RoboRally
 					sw.Write(AddSpaces(arr[(int)Direction.Right][x, y].Value.ToString(stringFormat), 12));
 				}
 				sw.WriteLine();
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('|');
 					sw.Write(AddSpaces(arr[(int)Direction.Left][x, y].Value.ToString(stringFormat), 12));
@@ -83,25 +83,25 @@ namespace RoboRally
 			StreamWriter sw = new StreamWriter(fileName);
 			string horizLine = new string('-', 15);
 			string stringFormat = "G6";
-			for (int y = 0; y < 36; ++y)
+			for (int y = 0; y < Map.SIZE; ++y)
 			{
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('+');
 					sw.Write(horizLine);
 				}
 				sw.WriteLine();
 
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('|');
 					sw.Write(AddSpaces("[" + x.ToString() + ", " + y.ToString() + "]", 15));
 				}
 				sw.WriteLine();
-				for (int reg = 0; reg < 5; ++reg)
+				for (int reg = 0; reg < Registers.NUM_REGISTERS; ++reg)
 				{
 					string label = reg.ToString() + ": ";
-					for (int x = 0; x < 36; ++x)
+					for (int x = 0; x < Map.SIZE; ++x)
 					{
 						sw.Write('|');
 						sw.Write(AddSpaces(label + registerPositionVals[reg][x, y].ToString(stringFormat), 15));
@@ -174,7 +174,7 @@ namespace RoboRally
 			int halfCellWidth, int flagInd)
 		{
 			string stringFormat = "G6";
-			for (int x = 0; x < 36; ++x)
+			for (int x = 0; x < Map.SIZE; ++x)
 			{
 				sw.Write('#');
 				sw.Write('+');
@@ -186,13 +186,13 @@ namespace RoboRally
 			sw.WriteLine();
 
 			string line = "#|" + AddSpaces(d1.ToString(), halfCellWidth) + "|" + AddSpaces(d2.ToString(), halfCellWidth) + "|";
-			for (int x = 0; x < 36; ++x)
+			for (int x = 0; x < Map.SIZE; ++x)
 			{
 				sw.Write(line);
 			}
 			sw.WriteLine();
 
-			for (int x = 0; x < 36; ++x)
+			for (int x = 0; x < Map.SIZE; ++x)
 			{
 				sw.Write('#');
 				sw.Write('|');
@@ -205,7 +205,7 @@ namespace RoboRally
 
 			for (int card = 0; card < NUM_CARDS; ++card)
 			{
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					Node n1 = graph[(int)d1][x][y];
 					Node n2 = graph[(int)d2][x][y];
@@ -220,7 +220,7 @@ namespace RoboRally
 				sw.WriteLine();
 			}
 
-			for (int x = 0; x < 36; ++x)
+			for (int x = 0; x < Map.SIZE; ++x)
 			{
 				Node n1 = graph[(int)d1][x][y];
 				Node n2 = graph[(int)d2][x][y];
@@ -239,23 +239,23 @@ namespace RoboRally
 		{
 			StreamWriter sw = new StreamWriter(fileName);
 			string horizLine1 = new string('=', 63), horizLine2 = new string('-', 30);
-			for (int y = 0; y < 36; ++y)
+			for (int y = 0; y < Map.SIZE; ++y)
 			{
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('+');
 					sw.Write(horizLine1);
 				}
 				sw.WriteLine();
 
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('+');
 					sw.Write(horizLine1);
 				}
 				sw.WriteLine();
 
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('#');
 					sw.Write(' ');
@@ -266,7 +266,7 @@ namespace RoboRally
 				}
 				sw.WriteLine();
 
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('#');
 					sw.Write(' ');
@@ -286,7 +286,7 @@ namespace RoboRally
 				WriteTwoNodes(sw, y, Direction.Up, Direction.Right, horizLine2, 30, flagInd);
 				WriteTwoNodes(sw, y, Direction.Left, Direction.Down, horizLine2, 30, flagInd);
 
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
 					sw.Write('#');
 					sw.Write('+');
@@ -434,8 +434,8 @@ namespace RoboRally
 		private int CDI_MOVE1 = 0, CDI_MOVE2 = 1, CDI_MOVE3 = 2, CDI_LEFT = 3, CDI_RIGHT = 4,
 			CDI_UTURN = 5, CDI_BACKUP = 6;
 
-		private int[] flagOrder = new int[8];
-		private int[] nextFlagInd = new int[8];
+		private int[] flagOrder = new int[Flag.NUM_FLAGS];
+		private int[] nextFlagInd = new int[Flag.NUM_FLAGS];
 		protected float[] cardProbs = new float[NUM_CARDS];
 
 		/// <summary>
@@ -445,7 +445,7 @@ namespace RoboRally
 		private Stack<Node> nodeStack = new Stack<Node>();
 		private List<int> possibleCardsInds = new List<int>();
 		private List<bool> cardsUse = new List<bool>();
-		private int[] bestCards = new int[5];
+		private int[] bestCards = new int[Registers.NUM_REGISTERS];
 
 		protected Node[][][] graph; // [direction][x][y] 4x36x36
 		protected ReverseNode[][][] reversedGraph;
@@ -458,9 +458,9 @@ namespace RoboRally
 		private PositionQuality[][,] frbQualities;
 		private Robot frbRobot;
 
-		private int[] actCards = new int[5];
-		private float[] possibleValsCumul = new float[5 + 1];
-		private int[] laserCumul = new int[5 + 1];
+		private int[] actCards = new int[Registers.NUM_REGISTERS];
+		private float[] possibleValsCumul = new float[Registers.NUM_REGISTERS + 1];
+		private int[] laserCumul = new int[Registers.NUM_REGISTERS + 1];
 		List<MotionCard> possibleCards;
 		Robot myRobot;
 		float bestVal;
@@ -468,7 +468,7 @@ namespace RoboRally
 
 		public BaseRobotEngine()
 		{
-			positionValues = new PositionQuality[8][][,];
+			positionValues = new PositionQuality[Flag.NUM_FLAGS][][,];
 			flags = new List<FlagInfo>();
 
 			tmpCards = new MotionCard[NUM_CARDS];
@@ -481,9 +481,9 @@ namespace RoboRally
 			tmpCards[CDI_RIGHT] = new RotationCard(1000, 1, null);
 			tmpCards[CDI_UTURN] = new RotationCard(1000, 2, null);
 
-			registerPositionVals = new float[5][,];
-			for (int i = 0; i < 5; ++i)
-				registerPositionVals[i] = new float[36,36];
+			registerPositionVals = new float[Registers.NUM_REGISTERS][,];
+			for (int i = 0; i < Registers.NUM_REGISTERS; ++i)
+				registerPositionVals[i] = new float[Map.SIZE,Map.SIZE];
 
 			// initialize default values
 			stepCost = -2902; bottomlesspitCost = -18110;
@@ -560,14 +560,14 @@ namespace RoboRally
 
 			Map map = gc.Map;
 			int flagX = 0, flagY = 0;
-			for (int i = 0; i < 8; ++i)
+			for (int i = 0; i < Flag.NUM_FLAGS; ++i)
 			{
 				if (map.GetFlag(i + 1, ref flagX, ref flagY))
 				{
 					flags.Add(new FlagInfo(i + 1, flagX, flagY));
-					positionValues[i] = new PositionQuality[4][,];
-					for (int j = 0; j < 4; ++j)
-						positionValues[i][j] = new PositionQuality[36, 36];
+					positionValues[i] = new PositionQuality[NUM_DIRECTIONS][,];
+					for (int j = 0; j < NUM_DIRECTIONS; ++j)
+						positionValues[i][j] = new PositionQuality[Map.SIZE, Map.SIZE];
 				}
 				else
 					positionValues[i] = null;
@@ -589,11 +589,11 @@ namespace RoboRally
 			graph = new Node[NUM_DIRECTIONS][][];
 			for (int dir = 0; dir < NUM_DIRECTIONS; ++dir)
 			{
-				graph[dir] = new Node[36][];
-				for (int x = 0; x < 36; ++x)
+				graph[dir] = new Node[Map.SIZE][];
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
-					graph[dir][x] = new Node[36];
-					for (int y = 0; y < 36; ++y)
+					graph[dir][x] = new Node[Map.SIZE];
+					for (int y = 0; y < Map.SIZE; ++y)
 						graph[dir][x][y] = new Node((byte)x, (byte)y, (Direction)dir);
 				}
 			}
@@ -603,9 +603,9 @@ namespace RoboRally
 			gc.Cards.Shuffle();
 			for (int dir = 0; dir < NUM_DIRECTIONS; ++dir)
 			{
-				for (int x = 0; x < 36; ++x)
+				for (int x = 0; x < Map.SIZE; ++x)
 				{
-					for (int y = 0; y < 36; ++y)
+					for (int y = 0; y < Map.SIZE; ++y)
 					{
 						if (map.IsPit(x, y))
 						{
@@ -664,11 +664,11 @@ namespace RoboRally
 			{
 				int flagInd = flags[i].Num - 1;
 				PositionQuality[][,] val = positionValues[flagInd];
-				for (int dir = 0; dir < 4; ++dir)
+				for (int dir = 0; dir < NUM_DIRECTIONS; ++dir)
 				{
-					for (int x = 0; x < 36; ++x)
+					for (int x = 0; x < Map.SIZE; ++x)
 					{
-						for (int y = 0; y < 36; ++y)
+						for (int y = 0; y < Map.SIZE; ++y)
 						{
 							Node n = graph[dir][x][y];
 							float prob0Val = val[dir][x, y].Value;
@@ -813,7 +813,7 @@ namespace RoboRally
 		private void ClearRegPosVals()
 		{
 			for (int i = 0; i < registerPositionVals.Length; ++i)
-				Array.Clear(registerPositionVals[i], 0, 36 * 36);
+				Array.Clear(registerPositionVals[i], 0, Map.SIZE * Map.SIZE);
 		}
 
 		private void SetRegPosVals(GameCore gc, Robot myR)
@@ -831,7 +831,7 @@ namespace RoboRally
 				if (robot.PowerDown)
 				{
 					Node node = graph[(int)robot.Dir][robot.RobotPosition.X][robot.RobotPosition.Y];
-					for (int i = 0; i < 5; ++i)
+					for (int i = 0; i < Registers.NUM_REGISTERS; ++i)
 					{
 						if (node == Node.PIT)
 							break;
@@ -851,7 +851,7 @@ namespace RoboRally
 
 		private void FindRobotPositions(Node node, int depth, float prob)
 		{
-			if (depth == 5)
+			if (depth == Registers.NUM_REGISTERS)
 				return;
 
 			int nextDepth = depth + 1;
@@ -916,7 +916,7 @@ namespace RoboRally
 			int shieldUtil = Math.Min(damage, shields);
 			damage -= shieldUtil;
 			shields -= shieldUtil; // don't evaluate my shields on the final position
-			if (damage > 9 || node == Node.PIT)
+			if (damage > Robot.MAX_DAMAGE || node == Node.PIT)
 				return float.MinValue;
 
 			float val;
@@ -980,7 +980,7 @@ namespace RoboRally
 		/// </summary>
 		private void Search(Node node, int depth, int flagInd)
 		{
-			if (depth == 5)
+			if (depth == Registers.NUM_REGISTERS)
 			{
 				int damage = myRobot.Damage + laserCumul[depth];
 				float evResult = EvalPosition(flagInd, node, damage, myRobot.Shields);
@@ -993,7 +993,7 @@ namespace RoboRally
 				if (evResult > bestVal)
 				{
 					bestVal = evResult;
-					for (int i = 0; i < 5; ++i)
+					for (int i = 0; i < Registers.NUM_REGISTERS; ++i)
 						bestCards[i] = actCards[i];
 				}
 			}
@@ -1072,7 +1072,7 @@ namespace RoboRally
 				PrepareSearch(gc, r, cards);
 				Search(startNode, 0, r.NextFlag - 1); // current state is updated to bestCards
 
-				for (int i = 0; i < 5; ++i)
+				for (int i = 0; i < Registers.NUM_REGISTERS; ++i)
 				{
 					if (!r.Registers[i].Locked)
 						r.Registers[i].Card = cards[bestCards[i]];
@@ -1083,7 +1083,7 @@ namespace RoboRally
 				// now, calculate robot information in dependence on the programming
 				flagInd = r.NextFlag - 1;
 				laserHits = 0;
-				for (int i = 0; i < 5; ++i)
+				for (int i = 0; i < Registers.NUM_REGISTERS; ++i)
 				{
 					MotionCard mc = r.Registers[i].Card;
 					int cardInd = 0;
@@ -1125,7 +1125,7 @@ namespace RoboRally
 			if (node != Node.PIT)
 			{
 				int totalLaserHits = 0;
-				for (int i = 0; i < 5; ++i)
+				for (int i = 0; i < Registers.NUM_REGISTERS; ++i)
 				{
 					node = node.PowerDownSuccessor;
 					if (node != Node.PIT)
@@ -1138,7 +1138,7 @@ namespace RoboRally
 					else
 						break;
 				}
-				if (node != Node.PIT && totalLaserHits <= 9)
+				if (node != Node.PIT && totalLaserHits <= Robot.MAX_DAMAGE)
 					return EvalPosition(flagInd, node, totalLaserHits, shields);
 			}
             return float.MinValue;
@@ -1149,7 +1149,7 @@ namespace RoboRally
 		/// </summary>
 		private float ComputeProbablePositionValue(Node node, int damage, int depth, int flagInd)
 		{
-			if (depth == 5 || flagInd == -1)
+			if (depth == Registers.NUM_REGISTERS || flagInd == -1)
 			{
 				float result = EvalPosition(flagInd, node, damage, myRobot.Shields);
 				if (result == float.MinValue)
@@ -1160,7 +1160,7 @@ namespace RoboRally
 			else
 			{
 				int nextDepth = depth + 1;
-				int reqLaserHits = 9 - damage;
+				int reqLaserHits = Robot.MAX_DAMAGE - damage;
 				if (depth >= reqLaserHits)
 				{
 					// we know exactly where the robot goes from now on

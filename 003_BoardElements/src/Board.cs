@@ -18,8 +18,8 @@ namespace RoboRally
             get { return name; }
         }
         private BoardItem[,] board = new BoardItem[BOARD_SIZE, BOARD_SIZE];
-        private Position[] flags = new Position[8];
-        private Position[] starts = new Position[8];
+        private Position[] flags = new Position[Flag.NUM_FLAGS];
+        private Position[] starts = new Position[StartPos.NUM_STARTS];
 
         #endregion
 
@@ -39,9 +39,9 @@ namespace RoboRally
                 for (int j = 0; j < BOARD_SIZE; j++)
                     board[i, j] = null;
 
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Flag.NUM_FLAGS; i++)
                 flags[i].X = -1;
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < StartPos.NUM_STARTS; i++)
                 starts[i].X = -1;
 
             // open file
@@ -117,7 +117,7 @@ namespace RoboRally
                             if (parts.Length != 3)
                                 break;
                             indx = int.Parse(parts[1]);
-                            if (indx < 1 || indx > 8)
+                            if (indx < 1 || indx > Flag.NUM_FLAGS)
                                 break;
                             parts = parts[2].Split(new char[] { ',' });
                             if (parts.Length != 2)
@@ -136,7 +136,7 @@ namespace RoboRally
                             if (parts.Length != 3)
                                 break;
                             indx = int.Parse(parts[1]);
-                            if (indx < 1 || indx > 8)
+                            if (indx < 1 || indx > StartPos.NUM_STARTS)
                                 break;
                             parts = parts[2].Split(new char[] { ',' });
                             if (parts.Length != 2)
@@ -166,12 +166,12 @@ namespace RoboRally
                     if (board[i, j] == null)
                         board[i, j] = BoardItem.CreateEmptyItem(new Position(i, j));
             // postprocessing: flags are set according to file
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Flag.NUM_FLAGS; i++)
                 if (flags[i].X != -1)
                 {
                     board[flags[i].X, flags[i].Y].AddElement(new Flag(i + 1));
                 }
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < StartPos.NUM_STARTS; i++)
                 if (starts[i].X != -1)
                 {
                     board[starts[i].X, starts[i].Y].AddElement(new StartPos(i + 1));
@@ -188,9 +188,9 @@ namespace RoboRally
                 for (int j = 0; j < BOARD_SIZE; j++)
                     board[i, j] = b.board[i,j].Clone();
             }
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Flag.NUM_FLAGS; i++)
                 flags[i] = b.flags[i];
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < StartPos.NUM_STARTS; i++)
                 starts[i] = b.starts[i];
         }
         #endregion
@@ -231,10 +231,10 @@ namespace RoboRally
                 }
             }
             board = newBoard;
-            for(int i=0;i<8;i++)
+            for(int i=0;i<Flag.NUM_FLAGS;i++)
                 if(flags[i].X != -1)
                     flags[i] = new Position(BOARD_SIZE-flags[i].Y-1, flags[i].X);
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < StartPos.NUM_STARTS; i++)
                 if (starts[i].X != -1)
                     starts[i] = new Position(BOARD_SIZE-starts[i].Y-1, starts[i].X);
         }
@@ -255,10 +255,10 @@ namespace RoboRally
                 }
             }
             board = newBoard;
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Flag.NUM_FLAGS; i++)
                 if (flags[i].X != -1)
                     flags[i] = new Position(flags[i].Y, BOARD_SIZE - flags[i].X - 1);
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < StartPos.NUM_STARTS; i++)
                 if (starts[i].X != -1)
                     starts[i] = new Position(starts[i].Y, BOARD_SIZE - starts[i].X - 1);
         }

@@ -58,8 +58,8 @@ namespace RoboRally
             picBoxes = new PictureBox[SIZE, SIZE];
             boards = new Board[SIZE, SIZE];
             contextMenus = new ContextMenuStrip[SIZE, SIZE];
-            flags = new Position[8];
-            starts = new Position[8];
+            flags = new Position[Flag.NUM_FLAGS];
+            starts = new Position[StartPos.NUM_STARTS];
             rotations = new int[SIZE, SIZE];
 			left = 10;
 			top = 10;
@@ -69,10 +69,10 @@ namespace RoboRally
             sb = new StringBuilder();
 
             int i, j;
-            for (i = 0; i < 8; i++) flags[i].X = -1;
-            for (i = 0; i < 8; i++) starts[i].X = -1;
+            for (i = 0; i < Flag.NUM_FLAGS; i++) flags[i].X = -1;
+            for (i = 0; i < StartPos.NUM_STARTS; i++) starts[i].X = -1;
 
-            bSize = 12 * BoardItem.GetSizeFromZoom(0);
+            bSize = Board.BOARD_SIZE * BoardItem.GetSizeFromZoom(0);
 
             // vytvori pictureboxy na plochy
             for (i = 0; i < SIZE; ++i)
@@ -115,9 +115,9 @@ namespace RoboRally
 
             int i, j;
 
-            for (i = 0; i < 3; i++)
+            for (i = 0; i < SIZE; i++)
             {
-                for (j = 0; j < 3; j++)
+                for (j = 0; j < SIZE; j++)
                 {
                     if (boards[i, j] != null)
                     {
@@ -133,7 +133,7 @@ namespace RoboRally
             Queue<Position> q = new Queue<Position>();
             q.Enqueue(start);
             int foundConnectedBoards = 0;
-            bool[,] visited = new bool [3, 3];
+            bool[,] visited = new bool [SIZE, SIZE];
 
             while (q.Count > 0)
             {
@@ -147,7 +147,7 @@ namespace RoboRally
                     for (i = 0; i < 4; i++)
                     {
                         Position newPos = d.GetNextPos(p);
-                        if ((newPos.X >= 0) && (newPos.X < 3) && (newPos.Y >= 0) && (newPos.Y < 3) && (boards[newPos.X, newPos.Y] != null))
+                        if ((newPos.X >= 0) && (newPos.X < SIZE) && (newPos.Y >= 0) && (newPos.Y < SIZE) && (boards[newPos.X, newPos.Y] != null))
                         {
                             q.Enqueue(newPos);
                         }
@@ -204,8 +204,8 @@ namespace RoboRally
             Board removed = boards[i, j];
             // Odstraneni priliz a startpozic, ktere leho k tomu boardu byly prirazeny
             Position p = new Position();
-            for (int k = 1; k <= 8; k++) if (removed.GetFlag(k, ref p)) RemoveFlag(k);
-            for (int k = 1; k <= 8; k++) if (removed.GetStartPos(k, ref p)) RemoveStartPos(k);
+            for (int k = 1; k <= Flag.NUM_FLAGS; k++) if (removed.GetFlag(k, ref p)) RemoveFlag(k);
+            for (int k = 1; k <= StartPos.NUM_STARTS; k++) if (removed.GetStartPos(k, ref p)) RemoveStartPos(k);
 
             boards[i, j] = null;
             picBoxes[i, j].Image = null;
@@ -245,23 +245,23 @@ namespace RoboRally
             Board currBoard = boards[x, y];
 
             // Nejprve flagy
-            for (int i = 1; i <= 8; ++i)
+            for (int i = 1; i <= Flag.NUM_FLAGS; ++i)
             {
                 if (currBoard.GetFlag(i, ref p))
                 {
                     if (removeOldFlags) RemoveFlag(i);
-                    flags[i - 1].X = (x * 12 + p.X);
-                    flags[i - 1].Y = (y * 12 + p.Y);
+                    flags[i - 1].X = (x * Board.BOARD_SIZE + p.X);
+                    flags[i - 1].Y = (y * Board.BOARD_SIZE + p.Y);
                 }
             }
             // pak startovni pozice
-            for (int i = 1; i <= 8; ++i)
+            for (int i = 1; i <= StartPos.NUM_STARTS; ++i)
             {
                 if (currBoard.GetStartPos(i, ref p))
                 {
                     if (removeOldFlags) RemoveStartPos(i);
-                    starts[i - 1].X = (x * 12 + p.X);
-                    starts[i - 1].Y = (y * 12 + p.Y);
+                    starts[i - 1].X = (x * Board.BOARD_SIZE + p.X);
+                    starts[i - 1].Y = (y * Board.BOARD_SIZE + p.Y);
                 }
             }
         }
@@ -310,8 +310,8 @@ namespace RoboRally
             int n = num - 1;
             if (flags[n].X != -1)
             {
-                int x = flags[n].X / 12;
-                int y = flags[n].Y / 12;
+                int x = flags[n].X / Board.BOARD_SIZE;
+                int y = flags[n].Y / Board.BOARD_SIZE;
                 boards[x, y].RemoveFlag(num);
                 picBoxes[x, y].Image = boards[x, y].GetPicture();
                 flags[n].X = -1;
@@ -324,8 +324,8 @@ namespace RoboRally
             int n = num - 1;
             if (starts[n].X != -1)
             {
-                int x = starts[n].X / 12;
-                int y = starts[n].Y / 12;
+                int x = starts[n].X / Board.BOARD_SIZE;
+                int y = starts[n].Y / Board.BOARD_SIZE;
                 boards[x, y].RemoveStartPos(num);
                 picBoxes[x, y].Image = boards[x, y].GetPicture();
                 starts[n].X = -1;
@@ -338,10 +338,10 @@ namespace RoboRally
         {
             int n = num - 1;
             if (flags[n].X != -1) RemoveFlag(num);
-            int boardX = x / 12;
-            int boardY = y / 12;
-            int trueX = x % 12;
-            int trueY = y % 12;
+            int boardX = x / Board.BOARD_SIZE;
+            int boardY = y / Board.BOARD_SIZE;
+            int trueX = x % Board.BOARD_SIZE;
+            int trueY = y % Board.BOARD_SIZE;
             // Pokud tam nejaky existuje na co to ma dat
             if (boards[boardX, boardY] != null)
             {
@@ -357,10 +357,10 @@ namespace RoboRally
         {
             int n = num-1;
             if (starts[n].X != -1) RemoveStartPos(num);
-            int boardX = x / 12;
-            int boardY = y / 12;
-            int trueX = x % 12;
-            int trueY = y % 12;
+            int boardX = x / Board.BOARD_SIZE;
+            int boardY = y / Board.BOARD_SIZE;
+            int trueX = x % Board.BOARD_SIZE;
+            int trueY = y % Board.BOARD_SIZE;
             if (boards[boardX, boardY] != null)
             {
                 boards[boardX, boardY].SetStartPos(num, trueX, trueY);
@@ -410,8 +410,8 @@ namespace RoboRally
                 }
 
             // Vycisti se priliz a startovni souradnice
-            for (int i = 0; i < 8; ++i) flags[i].X = -1;
-            for (int i = 0; i < 8; ++i) starts[i].X = -1;
+            for (int i = 0; i < Flag.NUM_FLAGS; ++i) flags[i].X = -1;
+            for (int i = 0; i < StartPos.NUM_STARTS; ++i) starts[i].X = -1;
             name = "NoName";
         }
 
@@ -422,12 +422,12 @@ namespace RoboRally
             if (bp == null) return;
             int rowCounter = 0;
             string tempLine;
-            Position[] tempFlags = new Position[8];
-            Position[] tempStarts = new Position[8];
+            Position[] tempFlags = new Position[Flag.NUM_FLAGS];
+            Position[] tempStarts = new Position[StartPos.NUM_STARTS];
             int i;
-            for (i = 0; i < 8; ++i) tempFlags[i].X = -1;
-            for (i = 0; i < 8; ++i) tempStarts[i].X = -1;
-            int maxC = 36;
+            for (i = 0; i < Flag.NUM_FLAGS; ++i) tempFlags[i].X = -1;
+            for (i = 0; i < StartPos.NUM_STARTS; ++i) tempStarts[i].X = -1;
+            int maxC = Map.SIZE;
 
             // Cte se soubor, dokud je neco co se da cist
             while ((tempLine = sr.ReadLine()) != null)
@@ -449,7 +449,7 @@ namespace RoboRally
                         if (st.Length != 3) break;
                         int tx, ty, td;
                         td = int.Parse(st[1]);
-                        if (td > 0 && td <= 8)
+                        if (td > 0 && td <= Flag.NUM_FLAGS)
                         {
                             string[] coords = st[2].Split(new char[] { ',' });
                             if (coords.Length != 2) break;
@@ -468,7 +468,7 @@ namespace RoboRally
                         if (stx.Length != 3) break;
                         int sx, sy, sd;
                         sd = int.Parse(stx[1]);
-                        if (sd > 0 && sd <= 8)
+                        if (sd > 0 && sd <= StartPos.NUM_STARTS)
                         {
                             string[] coordss = stx[2].Split(new char[] { ',' });
                             if (coordss.Length != 2) break;
@@ -484,7 +484,7 @@ namespace RoboRally
                     // Radek s boardy
                     // #R <nazev desky> <rotace desky>
                     case 'R':
-                        if (rowCounter == 3) break; // Neni potreba cist
+                        if (rowCounter == SIZE) break; // Neni potreba cist
                         string[] boards = tempLine.Split(new char[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
                         if (boards.Length != 4) break;
                         // Z jednotlivych boardu vytvori strukturu
@@ -514,13 +514,13 @@ namespace RoboRally
             } //while radku v souboru
 
             // Vlozim priliz a startpozice
-            for (int l = 1; l <= 8; ++l)
+            for (int l = 1; l <= Flag.NUM_FLAGS; ++l)
             {
                 int o = l - 1;
                 if (tempFlags[o].X != -1)
                     SetFlag(l, tempFlags[o].X, tempFlags[o].Y);
             }
-            for (int l = 1; l <= 8; ++l)
+            for (int l = 1; l <= StartPos.NUM_STARTS; ++l)
             {
                 int o = l - 1;
                 if (tempStarts[o].X != -1)
@@ -548,18 +548,18 @@ namespace RoboRally
                 sw.WriteLine("#N \"" + name + "\"");
                 int i,j;
                 // 3 radky s boardy
-                for (i = 0; i < 3; ++i)
+                for (i = 0; i < SIZE; ++i)
                 {
                     sw.Write("#R");
-                    for (j = 0; j < 3; j++)
+                    for (j = 0; j < SIZE; j++)
                         if (boards[j, i] != null) sw.Write("\tB \"" + boards[j, i].Name + "\" " + rotations[j, i].ToString());
                         else sw.Write("\tB");
                     sw.WriteLine();
                 }
                 // Flagy a startovni pozice
-                for (j = 0; j < 8; j++)
+                for (j = 0; j < Flag.NUM_FLAGS; j++)
                     if (flags[j].X != -1) sw.WriteLine("#F " + (j + 1) + " " + (flags[j].X + 1) + "," + (flags[j].Y + 1));
-                for (j = 0; j < 8; j++)
+                for (j = 0; j < StartPos.NUM_STARTS; j++)
                     if (starts[j].X != -1) sw.WriteLine("#S " + (j + 1) + " " + (starts[j].X + 1) + "," + (starts[j].Y + 1));
                 sw.Close();
             }
@@ -579,20 +579,20 @@ namespace RoboRally
         {
             sb.Clear();
             sb.Append("#N \"" + name + "\"\n");
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < SIZE; i++)
             {
                 sb.Append("#R");
-                for (int j = 0; j < 3; ++j)
+                for (int j = 0; j < SIZE; ++j)
                     if (boards[j, i] != null)
                         sb.Append("\tB \"" + boards[j, i].Name + "\" " + rotations[j, i].ToString());
                     else
                         sb.Append("\tB");
                 sb.Append('\n');
             }
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < Flag.NUM_FLAGS; j++)
                 if (flags[j].X != -1)
                     sb.Append("#F " + (j + 1) + " " + (flags[j].X + 1) + "," + (flags[j].Y + 1) + "\n");
-            for (int j = 0; j < 8; j++)
+            for (int j = 0; j < StartPos.NUM_STARTS; j++)
                 if (starts[j].X != -1)
                     sb.Append("#S " + (j + 1) + " " + (starts[j].X + 1) + "," + (starts[j].Y + 1) + "\n");
 
@@ -634,11 +634,11 @@ namespace RoboRally
 		// nam da field na danem miste zeme
         public BoardItem GetItem(int x, int y)
         {
-            int fieldX = x / 12;
-            int fieldY = y / 12;
+            int fieldX = x / Board.BOARD_SIZE;
+            int fieldY = y / Board.BOARD_SIZE;
             if (boards[fieldX, fieldY] == null) return null;
-            int boardX = x % 12;
-            int boardY = y % 12;
+            int boardX = x % Board.BOARD_SIZE;
+            int boardY = y % Board.BOARD_SIZE;
             return boards[fieldX, fieldY].GetItem(boardX, boardY);
         }
     }

@@ -41,7 +41,7 @@ namespace RoboRally
 			boards = new Board[boardList.Count];
 			picBoxes = new PictureBox[boardList.Count];
 			labels = new Label[boardList.Count];
-			int size = 12 * BoardItem.GetSizeFromZoom(0) + (2 * margin);
+			int size = Board.BOARD_SIZE * BoardItem.GetSizeFromZoom(0) + (2 * margin);
 			int j = 0;
 			foreach (Board b in boardList)
 			{

@@ -39,7 +39,7 @@ namespace RoboRally
 
         private Direction[] directions = new Direction[] { Direction.Up, Direction.Right, Direction.Down, Direction.Left };
 
-        private ProbNode[, ,] probs = new ProbNode[4, 36, 36];
+        private ProbNode[, ,] probs = new ProbNode[NUM_DIRECTIONS, Map.SIZE, Map.SIZE];
 
         #region Ctors
 
@@ -57,11 +57,11 @@ namespace RoboRally
 
         private void CreateProbNodes()
         {
-            for (int d = 0; d < 4; ++d)
+            for (int d = 0; d < NUM_DIRECTIONS; ++d)
             {
-                for (int x = 0; x < 36; ++x)
+                for (int x = 0; x < Map.SIZE; ++x)
                 {
-                    for (int y = 0; y < 36; ++y)
+                    for (int y = 0; y < Map.SIZE; ++y)
                     {
                         probs[d, x, y] = new ProbNode();
                     }
@@ -82,7 +82,7 @@ namespace RoboRally
 
             //At the flag we already know that the distance is 0
             List<KeyValuePair<ProbNode, ReverseNode>> processingNodes = new List<KeyValuePair<ProbNode, ReverseNode>>();
-            for (int d = 0; d < 4; ++d)
+            for (int d = 0; d < NUM_DIRECTIONS; ++d)
             {
                 ProbNode node = probs[d, flag.X, flag.Y];
                 node.MinCardDist = 0;
@@ -97,7 +97,7 @@ namespace RoboRally
             {
                 int endInd = processingNodes.Count;
                 // On the first pass the four flag nodes are processed, on later passes they are skipped.
-                int startInd = pass == 0 ? 0 : 4;
+                int startInd = pass == 0 ? 0 : NUM_DIRECTIONS;
                 for (int ind = startInd; ind < endInd; ++ind)
                 {
                     KeyValuePair<ProbNode, ReverseNode> cur_node = processingNodes[ind];
@@ -152,11 +152,11 @@ namespace RoboRally
                 }
             }
 
-            for (int d = 0; d < 4; ++d)
+            for (int d = 0; d < NUM_DIRECTIONS; ++d)
             {
-                for (int x = 0; x < 36; ++x)
+                for (int x = 0; x < Map.SIZE; ++x)
                 {
-                    for (int y = 0; y < 36; ++y)
+                    for (int y = 0; y < Map.SIZE; ++y)
                     {
                         //copy the pertinent values to field
                         float avgStepCosts = 0;
@@ -187,11 +187,11 @@ namespace RoboRally
             PositionQuality[][,] field = positionValues[flagInd];
 
 
-            for (int d = 0; d < 4; ++d)
+            for (int d = 0; d < NUM_DIRECTIONS; ++d)
             {
-                for (int x = 0; x < 36; ++x)
+                for (int x = 0; x < Map.SIZE; ++x)
                 {
-                    for (int y = 0; y < 36; ++y)
+                    for (int y = 0; y < Map.SIZE; ++y)
                     {
                         field[d][x, y].Value = float.MinValue;
                         probs[d, x, y].Reset();

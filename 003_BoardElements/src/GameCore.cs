@@ -236,7 +236,7 @@ namespace RoboRally
             
             if (returnCardsFromDeadRobots)
             {
-                for (int k = 0; k < 5; k++)
+                for (int k = 0; k < Registers.NUM_REGISTERS; k++)
                 {
                     if (r.Registers[k].Card != null)
                     {
@@ -286,7 +286,7 @@ namespace RoboRally
         /// </returns>
         public string GetNextPhaseName()
         {
-            if (nextRegister == 5)
+            if (nextRegister == Registers.NUM_REGISTERS)
             {
                 return null;
             }
@@ -301,7 +301,7 @@ namespace RoboRally
         /// </returns>
         public string GetNextPhaseIdentifier()
         {
-            if (nextRegister == 5)
+            if (nextRegister == Registers.NUM_REGISTERS)
             {
                 return null;
             }
@@ -327,7 +327,7 @@ namespace RoboRally
         /// </returns>
         public bool HasNextPhase()
         {
-            return nextRegister < 5;
+            return nextRegister < Registers.NUM_REGISTERS;
         }
 
         /// <summary>
@@ -338,7 +338,7 @@ namespace RoboRally
         /// </returns>
         public Position[] GetAffectedPositions()
         {
-            if (nextRegister == 5)
+            if (nextRegister == Registers.NUM_REGISTERS)
             {
                 return null;
             }
@@ -353,7 +353,7 @@ namespace RoboRally
         /// </returns>
         public Robot GetAffectedRobot()
         {
-            if (nextRegister == 5)
+            if (nextRegister == Registers.NUM_REGISTERS)
             {
                 return null;
             }
@@ -379,7 +379,7 @@ namespace RoboRally
                 
                 if (returnCardsFromDeadRobots)
                 {
-                    for (int k = 0; k < 5; k++)
+                    for (int k = 0; k < Registers.NUM_REGISTERS; k++)
                     {
                         if (!PlayingRobots[i].Registers[k].Locked && PlayingRobots[i].Registers[k].Card != null)
                         {
@@ -417,7 +417,7 @@ namespace RoboRally
         /// </returns>
         public bool ExecuteNextPhase()
         {
-            if (nextRegister == 5)
+            if (nextRegister == Registers.NUM_REGISTERS)
             {
                 return false;
             }
@@ -437,7 +437,7 @@ namespace RoboRally
             {
                 nextPhase = 0;
                 nextRegister++;
-                if (nextRegister == 5)
+                if (nextRegister == Registers.NUM_REGISTERS)
                 {
                     CleanUp();
                     return false;
@@ -525,7 +525,7 @@ namespace RoboRally
             /// </param>
             public void PrepareExecution(int register)
             {
-                Debug.Assert(register >= 0 & register < 5);
+                Debug.Assert(register >= 0 & register < Registers.NUM_REGISTERS);
                 List<Robot> alive = gc.GetAlive();
                 on.Clear();
                 for (int i = 0; i < alive.Count; i++)
@@ -624,7 +624,7 @@ namespace RoboRally
             /// </param>
             public void PrepareExecution(int register)
             {
-                Debug.Assert(register >= 0 & register < 5);
+                Debug.Assert(register >= 0 & register < Registers.NUM_REGISTERS);
                 alive = gc.GetAlive();
 
                 newPoss.Clear();
@@ -760,9 +760,9 @@ namespace RoboRally
             {
                 this.gc = gc;
                 pushers = new List<PusherInfo>();
-                for (int i = 0; i < 36; i++)
+                for (int i = 0; i < Map.SIZE; i++)
                 {
-                    for (int j = 0; j < 36; j++)
+                    for (int j = 0; j < Map.SIZE; j++)
                     {
                         if (gc.Map.GetItem(i, j) != null)
                         {
@@ -792,7 +792,7 @@ namespace RoboRally
             /// </param>
             public void PrepareExecution(int register)
             {
-                Debug.Assert(register >= 0 & register < 5);
+                Debug.Assert(register >= 0 & register < Registers.NUM_REGISTERS);
                 List<Robot> alive = gc.GetAlive();
 
                 affectedRobots.Clear();
@@ -886,7 +886,7 @@ namespace RoboRally
             /// </param>
             public void PrepareExecution(int register)
             {
-                Debug.Assert(register >= 0 & register < 5);
+                Debug.Assert(register >= 0 & register < Registers.NUM_REGISTERS);
                 List<Robot> alive = gc.GetAlive();
                 
                 aPositions.Clear();
@@ -912,7 +912,7 @@ namespace RoboRally
 
             public bool ExecutePhase(int register)
             {
-                Debug.Assert(register >= 0 & register < 5);
+                Debug.Assert(register >= 0 & register < Registers.NUM_REGISTERS);
                 List<Robot> alive = gc.GetAlive();
                 for (int i = 0; i < alive.Count; i++)
                 {
@@ -971,9 +971,9 @@ namespace RoboRally
             {
                 this.gc = gc;
                 lasers = new List<LaserInfo>();
-                for (int i = 0; i < 36; i++)
+                for (int i = 0; i < Map.SIZE; i++)
                 {
-                    for (int j = 0; j < 36; j++)
+                    for (int j = 0; j < Map.SIZE; j++)
                     {
                         if (gc.Map.GetItem(i, j) != null)
                         {
@@ -1003,7 +1003,7 @@ namespace RoboRally
             /// </param>
             public void PrepareExecution(int register)
             {
-                Debug.Assert(register >= 0 & register < 5);
+                Debug.Assert(register >= 0 & register < Registers.NUM_REGISTERS);
                 List<Robot> alive = gc.GetAlive();
                 int[] hits = new int[alive.Count];
                 for (int i = 0; i < hits.Length; i++)
@@ -1095,7 +1095,7 @@ namespace RoboRally
                     Robot r = alive[i];
                     if(r.LaserHits > 0)
                     {
-                        if(r.LaserHits + r.Damage - r.ShieldsUsed > 9)
+                        if(r.LaserHits + r.Damage - r.ShieldsUsed > Robot.MAX_DAMAGE)
                         {
                             gc.Die(r);
                         }
@@ -1163,7 +1163,7 @@ namespace RoboRally
 
             public bool ExecutePhase(int register)
             {
-                Debug.Assert(register >= 0 & register < 5);
+                Debug.Assert(register >= 0 & register < Registers.NUM_REGISTERS);
                 List<Robot> alive = gc.GetAlive();
                 for (int i = 0; i < alive.Count; i++)
                 {
@@ -1193,7 +1193,7 @@ namespace RoboRally
                             int j = alive[i].NextFlag + 1; //Num of next flag
                             int x = 0;
                             int y = 0;
-                            while (j <= 8)
+                            while (j <= Flag.NUM_FLAGS)
                             {
                                 if (gc.Map.GetFlag(j, ref x, ref y))
                                 {
@@ -1202,7 +1202,7 @@ namespace RoboRally
                                 }
                                 j++;
                             }
-                            if (j > 8)
+                            if (j > Flag.NUM_FLAGS)
                             {
                                 gc.ChampionRobots.Add(alive[i]); // if there's no flag, the robot has won
                                 gc.PlayingRobots.Remove(alive[i]);

@@ -68,7 +68,7 @@ namespace RoboRally
             {
                 AddLine(r.FullName + " has chosen following cards:");
                 sb.Clear();
-                for (int i = 0; i < 5; ++i)
+                for (int i = 0; i < Registers.NUM_REGISTERS; ++i)
                 {
                     if (r.Registers[i].Card != null)
                     {

@@ -37,7 +37,7 @@ namespace RoboRally
                 Position current = q.Dequeue();
                 float curDist = GetDistVal(current, flagInd);
 
-                for (int i = 0; i < 4; ++i)
+                for (int i = 0; i < NUM_DIRECTIONS; ++i)
                 {
                     Position neighbour = directions[i].GetNextPos(current);
                     if (!gc.Map.HasWall(current.X, current.Y, directions[i]) && !gc.Map.IsPit(neighbour.X, neighbour.Y) &&
@@ -49,11 +49,11 @@ namespace RoboRally
                 }
             }
 
-            for (int x = 0; x < 36; ++x)
+            for (int x = 0; x < Map.SIZE; ++x)
             {
-                for (int y = 0; y < 36; ++y)
+                for (int y = 0; y < Map.SIZE; ++y)
                 {
-                    for (int d = 0; d < 4; ++d)
+                    for (int d = 0; d < NUM_DIRECTIONS; ++d)
                     {
                         Direction cur_dir = (Direction)d;
                         Position p1 = cur_dir.GetNextPos(new Position(x, y));
@@ -74,11 +74,11 @@ namespace RoboRally
         {
             PositionQuality[][,] field = positionValues[flagInd];
 
-            for (int d = 0; d < 4; ++d)
+            for (int d = 0; d < NUM_DIRECTIONS; ++d)
             {
-                for (int x = 0; x < 36; ++x)
+                for (int x = 0; x < Map.SIZE; ++x)
                 {
-                    for (int y = 0; y < 36; ++y)
+                    for (int y = 0; y < Map.SIZE; ++y)
                     {
                         field[d][x, y].Value = float.MinValue;
                     }

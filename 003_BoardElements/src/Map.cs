@@ -30,8 +30,8 @@ namespace RoboRally
 
         #region Map properties
 
-        private BECont[] flags = new BECont[8];
-        private BECont[] starts = new BECont[8];
+        private BECont[] flags = new BECont[Flag.NUM_FLAGS];
+        private BECont[] starts = new BECont[StartPos.NUM_STARTS];
         private int zoom = 5;
         /// <summary>
         /// Zoom in/out factor of current representation
@@ -39,7 +39,7 @@ namespace RoboRally
         public int Zoom
         {
             get { return zoom; }
-            set { if (value >= 0 && value < 6) zoom = value; }
+            set { if (value >= 0 && value < BoardItem.ZOOMS) zoom = value; }
         }
 
         private BoardItem[,] board = new BoardItem[SIZE, SIZE];

@@ -21,8 +21,8 @@ namespace RoboRally {
         private static Bitmap[][] robotPics = new Bitmap[NUM_ROBOTS][];
         static Robot() {
             for (int i = 0; i < NUM_ROBOTS; i++) {
-                robotPics[i] = new Bitmap[6];
-                for (int z = 0; z < 6; z++) {
+                robotPics[i] = new Bitmap[BoardItem.ZOOMS];
+                for (int z = 0; z < BoardItem.ZOOMS; z++) {
                     String file = "./robots/" + i.ToString() + "/" + z.ToString() + ".png";
                     robotPics[i][z] = new Bitmap(file);
                 }
@@ -134,8 +134,8 @@ namespace RoboRally {
             this.gc = gc;
             Debug.Assert(gc != null);
             Debug.Assert(id >= 0 && id < NUM_ROBOTS);
-            pics = new Bitmap[6];
-            for (int i = 0; i < 6; i++) {
+            pics = new Bitmap[BoardItem.ZOOMS];
+            for (int i = 0; i < BoardItem.ZOOMS; i++) {
                 pics[i] = new Bitmap(robotPics[id][i]);
             }
             NextFlag = 1;
@@ -149,8 +149,8 @@ namespace RoboRally {
             Engine = null;
             this.gc = gc;
             this.id = r.id;
-            pics = new Bitmap[6];
-            for (int i = 0; i < 6; i++) {
+            pics = new Bitmap[BoardItem.ZOOMS];
+            for (int i = 0; i < BoardItem.ZOOMS; i++) {
                 pics[i] = new Bitmap(r.pics[i]);
             }
             Registers = new Registers(r.Registers);
@@ -220,8 +220,8 @@ namespace RoboRally {
             }
         }
         public void IncDamage() {
-            if (damage < 9) Damage += 1;
-            if (damage == 9) DecLives();
+            if (damage < MAX_DAMAGE) Damage += 1;
+            if (damage == MAX_DAMAGE) DecLives();
         }
         public void DecDamage() {
             if (damage > 0) Damage -= 1;
@@ -371,7 +371,7 @@ namespace RoboRally {
 
             Direction d = Dir;
             Dir = Direction.Up;
-            for (int i = 0; i < 6; i++) {
+            for (int i = 0; i < BoardItem.ZOOMS; i++) {
                 pics[i].Dispose();
                 pics[i] = new Bitmap(robotPics[id][i]);
             }

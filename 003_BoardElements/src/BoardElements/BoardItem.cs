@@ -98,7 +98,7 @@ namespace RoboRally
         /// <summary>
         /// The pictures of the board items in the different scales
         /// </summary>
-        private Bitmap[] pics = new Bitmap[6];
+        private Bitmap[] pics = new Bitmap[ZOOMS];
 
         /// <summary>
         /// Used for parsing to efficient memory and calculation time
@@ -400,7 +400,7 @@ namespace RoboRally
         public virtual void Rotate90DegClockwise()
         {
             int i = 0;
-            for (; i < 6; i++)
+            for (; i < ZOOMS; i++)
                 pics[i].RotateFlip(RotateFlipType.Rotate90FlipNone);
 
             i = 0;
@@ -424,7 +424,7 @@ namespace RoboRally
         public virtual void Rotate90DegCounterClockwise()
         {
             int i = 0;
-            for (; i < 6; i++)
+            for (; i < ZOOMS; i++)
                 pics[i].RotateFlip(RotateFlipType.Rotate270FlipNone);
 
             i = 0;
@@ -458,7 +458,7 @@ namespace RoboRally
         public void LoadPictures(string pictures)
         {
             // Load the pictures
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < ZOOMS; i++)
                 pics[i] = new Bitmap("./img/" + pictures + "/" + i + ".png");
         }
 
@@ -586,7 +586,7 @@ namespace RoboRally
                         {
                             Direction pd = Direction.Up;
                             int index = 0;
-                            int[] registers = new int[5] { -1, -1, -1, -1, -1 };
+                            int[] registers = new int[NUM_CYCLES] { -1, -1, -1, -1, -1 };
                             switch (pars[i][1])
                             {
                                 case 'u':
@@ -625,7 +625,7 @@ namespace RoboRally
         /// <param name="dest">Destination board item</param>
         protected static void CopyBitmaps(BoardItem dest, BoardItem source)
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < ZOOMS; i++)
             {
                 dest.pics[i] = new Bitmap(source.pics[i]);
             }
@@ -643,7 +643,7 @@ namespace RoboRally
             {
                 dest.elements[i] = source.elements[i].Clone();
             }
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < ZOOMS; i++)
             {
                 dest.pics[i] = source.pics[i];
             }

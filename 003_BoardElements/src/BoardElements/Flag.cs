@@ -8,8 +8,8 @@ namespace RoboRally {
         private static ImageAttributes ia;
 
         static Flag() {
-            pics = new Bitmap[6, NUM_FLAGS];
-            for (int zoom = 0; zoom < 6; zoom++) {
+            pics = new Bitmap[BoardItem.ZOOMS, NUM_FLAGS];
+            for (int zoom = 0; zoom < BoardItem.ZOOMS; zoom++) {
                 int size = BoardItem.GetSizeFromZoom(zoom);
                 int wall = Wall.GetWallWidth(zoom);
                 int cellSize = size - wall * 2;

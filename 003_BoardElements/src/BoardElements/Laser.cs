@@ -33,9 +33,9 @@ namespace RoboRally
         /// </summary>
         static Laser()
         {
-            pics = new Bitmap[6, 4];
+            pics = new Bitmap[BoardItem.ZOOMS, 4];
 
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < BoardItem.ZOOMS; i++)
             {
                 pics[i, 0] = new Bitmap("./laser/" + i + ".png");
 
@@ -77,7 +77,7 @@ namespace RoboRally
         public Laser(Direction d, int count)
         {
             this.d = d;
-            if (count <= 0 || count > 3)
+            if (count <= 0 || count > MAX_LASERS)
                 count = 1;
             this.count = count;
         }

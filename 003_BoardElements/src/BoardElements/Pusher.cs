@@ -23,16 +23,16 @@ namespace RoboRally
         /// <summary>
         /// Active phases
         /// </summary>
-        private bool[] active = new bool[5];
+        private bool[] active = new bool[BoardItem.NUM_CYCLES];
 
         /// <summary>
         /// Static constructor (loads the pusher pictures)
         /// </summary>
         static Pusher()
         {
-            pics = new Bitmap[6, 4];
+            pics = new Bitmap[BoardItem.ZOOMS, 4];
 
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < BoardItem.ZOOMS; i++)
             {
                 pics[i, 0] = new Bitmap("./pusher/" + i + ".png");
 

@@ -6,11 +6,11 @@ namespace RoboRally {
         private static Bitmap[,] pics;
 
         static StartPos() {
-            pics = new Bitmap[6, NUM_STARTS];
+            pics = new Bitmap[BoardItem.ZOOMS, NUM_STARTS];
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Center;
             sf.LineAlignment = StringAlignment.Center;
-            for (int zoom = 0; zoom < 6; zoom++) {
+            for (int zoom = 0; zoom < BoardItem.ZOOMS; zoom++) {
                 int size = BoardItem.GetSizeFromZoom(zoom);
                 int cellSize = size - 2 * zoom;
                 int halfSize = (size / 2) + 1;

@@ -34,24 +34,24 @@ namespace RoboRally
         /// <summary>
         /// Wall pictures in different zoom modes
         /// </summary>
-        private Bitmap[] pics = new Bitmap[6];
+        private Bitmap[] pics = new Bitmap[BoardItem.ZOOMS];
 
         /// <summary>
         /// Grpahics for drawing the pictures,
         /// One grpahics for every zoom mode
         /// </summary>
-        private Graphics[] g = new Graphics[6];
+        private Graphics[] g = new Graphics[BoardItem.ZOOMS];
 
         /// <summary>
         /// Static constructor, initialize the walls
         /// </summary>
         static Wall()
         {
-            straight = new Bitmap[6, 4];
-            corner = new Bitmap[6, 4];
+            straight = new Bitmap[BoardItem.ZOOMS, 4];
+            corner = new Bitmap[BoardItem.ZOOMS, 4];
             wallWidth = new int[] { 3, 6, 9, 12, 15, 18 };
 
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < BoardItem.ZOOMS; i++)
             {
                 straight[i, 0] = new Bitmap("./wall/straight/" + i + ".png");
                 corner[i, 0] = new Bitmap("./wall/corner/" + i + ".png");
@@ -83,7 +83,7 @@ namespace RoboRally
         /// <param name="d">Direction</param>
         private void DrawWall(Direction d)
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < BoardItem.ZOOMS; i++)
                 switch (d)
                 {
                     case Direction.Up:
@@ -109,7 +109,7 @@ namespace RoboRally
         /// <param name="d">Direction</param>
         private void DrawCorner(Direction d)
         {
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < BoardItem.ZOOMS; i++)
                 switch (d)
                 {
                     case Direction.Up:
@@ -145,7 +145,7 @@ namespace RoboRally
         public Wall(string param)
         {
             int size;
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < BoardItem.ZOOMS; i++)
             {
                 size = BoardItem.GetSizeFromZoom(i);
                 pics[i] = new Bitmap(size, size);
@@ -180,7 +180,7 @@ namespace RoboRally
                 if (wall[i] && wall[(i + 1) % 4])
                     DrawCorner((Direction)i);
 
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < BoardItem.ZOOMS; i++)
                 g[i].Dispose();
         }
 
@@ -193,7 +193,7 @@ namespace RoboRally
         {
             for (int i = 0; i < 4; i++)
                 wall[i] = w.wall[i];
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < BoardItem.ZOOMS; i++)
                 pics[i] = new Bitmap(w.pics[i]);
         }
 
@@ -258,7 +258,7 @@ namespace RoboRally
         public void Rotate90DegClockwise()
         {
             int i = 0;
-            for (; i < 6; i++)
+            for (; i < BoardItem.ZOOMS; i++)
                 pics[i].RotateFlip(RotateFlipType.Rotate90FlipNone);
 
             bool temp = wall[3];
@@ -275,7 +275,7 @@ namespace RoboRally
         public void Rotate90DegCounterClockwise()
         {
             int i = 0;
-            for (; i < 6; i++)
+            for (; i < BoardItem.ZOOMS; i++)
                 pics[i].RotateFlip(RotateFlipType.Rotate270FlipNone);
 
             bool temp = wall[0];
