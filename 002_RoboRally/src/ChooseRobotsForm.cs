@@ -78,7 +78,7 @@ namespace RoboRally
                         MessageBox.Show(RrApp.GetString("CRF_EveryRobotNeedsPlayer"));
                         return;
                     }
-                    if (usedPositions[positions[i].SelectedIndex] == true)
+                    if (usedPositions[positions[i].SelectedIndex])
                     {
                         MessageBox.Show(RrApp.GetString("CRF_EveryRobotUniquePos"));
                         return;

@@ -19,25 +19,23 @@ namespace RoboRally
 		public void Write(byte b) {	bytes.Add(b); }
 
 		public void WriteToFile(BinaryWriter bw) {
-			try {
-				bw.Write(Type);
-				bw.Write(bytes.Count);
+			bw.Write(Type);
+			bw.Write(bytes.Count);
 
-				int c = 0;
+			int checksum = 0;
 
-				int index = 0;
+			int index = 0;
 
-				while (index < bytes.Count) {
-					int count = Math.Min(bytes.Count - index, buffer.Length);
-					for (int i = 0; i < count; i++, index++) {
-						buffer[i] = bytes[index];
-						c += bytes[index];
-					}
-					bw.Write(buffer, 0, count);
+			while (index < bytes.Count) {
+				int count = Math.Min(bytes.Count - index, buffer.Length);
+				for (int i = 0; i < count; i++, index++) {
+					buffer[i] = bytes[index];
+					checksum += bytes[index];
 				}
+				bw.Write(buffer, 0, count);
+			}
 
-				bw.Write(c);
-			} catch (Exception) { throw; }
+			bw.Write(checksum);
 		}
 
 		public bool ReadFromFile(BinaryReader br) {
@@ -46,27 +44,27 @@ namespace RoboRally
 			try {
 
 				Type = br.ReadInt32();
-				int c = br.ReadInt32();
-				int b = 0;
+				int remaining = br.ReadInt32();
+				int checksum = 0;
 
-				while (c > 0) {
-					int count = Math.Min(buffer.Length, c);
+				while (remaining > 0) {
+					int count = Math.Min(buffer.Length, remaining);
 					int n = br.Read(buffer, 0, count);
 					if (n == 0) {
 						return false;
 					}
 
-					c -= n;
+					remaining -= n;
 
 					for (int i = 0; i < n; i++) {
 						bytes.Add(buffer[i]);
-						b += buffer[i];
+						checksum += buffer[i];
 					}
 				}
 
-				int a = br.ReadInt32();
+				int storedChecksum = br.ReadInt32();
 
-				return b == a;
+				return checksum == storedChecksum;
 			} catch (Exception) {
 				return false;
 			}
@@ -142,21 +140,21 @@ namespace RoboRally
 			return sb.ToString();
 		}
 		public char ReadChar() {
-			for (int i = 0; i < 2; i++)
+			for (int i = 0; i < sizeof(char); i++)
 			{
 				buffer[i] = ReadByte();
 			}
 			return BitConverter.ToChar(buffer, 0);
 		}
 		public int ReadInt() {
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < sizeof(int); i++)
 			{
 				buffer[i] = ReadByte();
 			}
 			return BitConverter.ToInt32(buffer, 0);
 		}
 		public float ReadFloat() {
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < sizeof(float); i++)
 			{
 				buffer[i] = ReadByte();
 			}
@@ -164,7 +162,7 @@ namespace RoboRally
 		}
 			
 		public bool ReadBool() {
-			for (int i = 0; i < 1; i++)
+			for (int i = 0; i < sizeof(bool); i++)
 			{
 				buffer[i] = ReadByte();
 			}

@@ -11,7 +11,6 @@ namespace RoboRally
         private float xMult, yMult;
         private float xItemSize, yItemSize;
         private int xBoardSize, yBoardSize;
-        private List<Position> tmpL = new List<Position>();
 
         public MiniMap() : base()
         {
@@ -97,8 +96,8 @@ namespace RoboRally
                 xItemSize = (float)Width / (BoardField.SIZE * BoardItem.BOARD_SIZE);
                 yItemSize = (float)Height / (BoardField.SIZE * BoardItem.BOARD_SIZE);
                 Point p = mapViewer.ShownSize;
-                xMult = (float)Width / (float)p.X;
-                yMult = (float)Height / (float)p.Y;
+                xMult = (float)Width / p.X;
+                yMult = (float)Height / p.Y;
                 xBoardSize = (int)(xItemSize * BoardItem.BOARD_SIZE);
                 yBoardSize = (int)(yItemSize * BoardItem.BOARD_SIZE);
             }

@@ -95,10 +95,8 @@ namespace RoboRally
         }
         static RegisterPanel()
         {
-            Point[] p1 = new Point[MAX_ROBOTS]{ new Point(10,50), new Point(115,50), new Point(220,50), new Point(325,50), new Point(430,50), new Point(535,50), new Point(640,50), new Point(745,50)};
-            Point[] p2 = new Point[MAX_ROBOTS]{ new Point(10,5), new Point(115,5), new Point(220,5), new Point(325,5), new Point(430,5), new Point(535,5), new Point(640,5), new Point(745,5)};
-            chPositions = p1;
-            rPositions = p2;
+            chPositions = new Point[MAX_ROBOTS]{ new Point(10,50), new Point(115,50), new Point(220,50), new Point(325,50), new Point(430,50), new Point(535,50), new Point(640,50), new Point(745,50)};
+            rPositions = new Point[MAX_ROBOTS]{ new Point(10,5), new Point(115,5), new Point(220,5), new Point(325,5), new Point(430,5), new Point(535,5), new Point(640,5), new Point(745,5)};
         }
     }
 }

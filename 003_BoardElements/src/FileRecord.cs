@@ -27,24 +27,20 @@ namespace RoboRally
         
         public void WriteToFile(BinaryWriter bw)
         {
-            try
+            bw.Write(Type);
+            bw.Write(bytes.Count);
+            int checksum = 0;
+            for (int i = 0; i < bytes.Count; )
             {
-                bw.Write(Type);
-                bw.Write(bytes.Count);
-                int checksum = 0;
-                for (int i = 0; i < bytes.Count; )
+                int n = Math.Min(bytes.Count - i, buffer.Length);
+                for (int j = 0; j < n; j++, i++)
                 {
-                    int n = Math.Min(bytes.Count - i, buffer.Length);
-                    for (int j = 0; j < n; j++, i++)
-                    {
-                        buffer[j] = bytes[i];
-                        checksum += bytes[i];
-                    }
-                    bw.Write(buffer, 0, n);
+                    buffer[j] = bytes[i];
+                    checksum += bytes[i];
                 }
-                bw.Write(checksum);
+                bw.Write(buffer, 0, n);
             }
-            catch (Exception) { throw; }
+            bw.Write(checksum);
         }
         public bool ReadFromFile(BinaryReader br)
         {

@@ -59,7 +59,7 @@ namespace RoboRally_Console {
                         dlls.Add(dll);
                     }
                 }
-            } catch (Exception e) {
+            } catch (Exception) {
                 Die("Bad arguments.");
             }
 
@@ -77,7 +77,7 @@ namespace RoboRally_Console {
                 bool hasFlag = false;
                 for (int i = 1; i <= Flag.NUM_FLAGS; i++) if (map.GetFlag(i, ref x, ref y)) hasFlag = true;
                 if(!hasFlag) Die("The map does not have any flag.");
-            } catch (Exception e) {
+            } catch (Exception) {
                 Die("Map could not be loaded.");
             }
 
@@ -187,7 +187,7 @@ namespace RoboRally_Console {
                         log.WriteLine(gc.Log.Lines[i]);
                     }
                     log.Close();
-                } catch (Exception e) {
+                } catch (Exception) {
                     Console.Error.WriteLine("Unable to save log into log file.");
                 }
             }
