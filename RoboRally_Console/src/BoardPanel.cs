@@ -30,8 +30,7 @@ namespace RoboRally
 			{
 				try
 				{
-					Board m_board = new Board(fi[i].FullName);
-					boardList.Add(m_board);
+					boardList.Add(new Board(fi[i].FullName));
 				}
 				catch (Exception e)
 				{
@@ -43,23 +42,22 @@ namespace RoboRally
 			labels = new Label[boardList.Count];
 			int size = Board.BOARD_SIZE * BoardItem.GetSizeFromZoom(0) + (2 * margin);
 			int j = 0;
-			foreach (Board b in boardList)
+			foreach (Board board in boardList)
 			{
-				Board m_board = b;
-				boards[j] = m_board;
-				dictionary.Add(m_board.Name, m_board);
+				boards[j] = board;
+				dictionary.Add(board.Name, board);
 
 				picBoxes[j] = new PictureBox();
 				picBoxes[j].Parent = f;
 				picBoxes[j].ClientSize = new Size(size, size);
-				picBoxes[j].Tag = m_board;
+				picBoxes[j].Tag = board;
 				if (f != null) picBoxes[j].Left = f.Width - width;
 				picBoxes[j].BackColor = Color.DarkGray;
 				picBoxes[j].MouseDown += new MouseEventHandler(BoardPanel_MouseDown);
 				//Draw board on mapBitmap
 				Bitmap mapBitmap = new Bitmap(size, size);
 				Graphics g = Graphics.FromImage(mapBitmap);
-				g.DrawImage(m_board.GetPicture(), margin, margin);
+				g.DrawImage(board.GetPicture(), margin, margin);
 				g.Dispose();
 				picBoxes[j].Image = mapBitmap;
 
