@@ -12,7 +12,7 @@ namespace RoboRally_Console {
         }
         static void Main(string[] args) {
             List<RobotStartInfo> startInfo = new List<RobotStartInfo>();
-            List<String> dlls = new List<string>();
+            List<String> engineFiles = new List<string>();
             List<char> types = new List<char>();
             String fileOfMap = null;
             String logFileName = null;
@@ -55,8 +55,8 @@ namespace RoboRally_Console {
                         }
                         types.Add(type);
 
-                        String dll = args[++i];
-                        dlls.Add(dll);
+                        String engineFile = args[++i];
+                        engineFiles.Add(engineFile);
                     }
                 }
             } catch (Exception) {
@@ -90,11 +90,11 @@ namespace RoboRally_Console {
                 switch (types[i]) {
                     case 'M':
                         gc.PlayingRobots[i].Engine =
-                            new ManhattanDistanceEngine(dlls[i]);
+                            new ManhattanDistanceEngine(engineFiles[i]);
                         break;
                     case 'D':
                         gc.PlayingRobots[i].Engine =
-                            new DynaProgEngine(dlls[i]);
+                            new DynaProgEngine(engineFiles[i]);
                         break;
                     default:
                         gc.PlayingRobots[i].Engine = null;
