@@ -383,7 +383,7 @@ namespace RoboRally
                             int limit = Math.Min(7, words[i].Length);
                             for (int k = 2; k < limit; ++k)
                             {
-                                int r = (int)(words[i][k]) - 49;
+                                int r = words[i][k] - '1';
                                 reg[j] = r;
                                 ++j;
                             }
