@@ -175,7 +175,7 @@ namespace RoboRally
         private void contextMenu_RotateClockwise(object sender, EventArgs e)
         {
             int i, j;
-            int temp = (int)((ContextMenuStrip)((ToolStripItem)sender).GetCurrentParent()).Tag;
+            int temp = (int)((ToolStripItem)sender).GetCurrentParent().Tag;
             i = temp / SIZE;
             j = temp % SIZE;
             RotateBoardClockwise(i, j);
@@ -192,7 +192,7 @@ namespace RoboRally
         private void contextMenu_RotateCounterClockwise(object sender, EventArgs e)
         {
             int i, j;
-            int temp = (int)((ContextMenuStrip)((ToolStripItem)sender).GetCurrentParent()).Tag;
+            int temp = (int)((ToolStripItem)sender).GetCurrentParent().Tag;
             i = temp / SIZE;
             j = temp % SIZE;
             RotateBoardCounterClockwise(i, j);
@@ -214,7 +214,7 @@ namespace RoboRally
         private void contextMenu_RemoveBoard(object sender, EventArgs e)
         {
             int i, j;
-            int temp = (int)((ContextMenuStrip)((ToolStripItem)sender).GetCurrentParent()).Tag;
+            int temp = (int)((ToolStripItem)sender).GetCurrentParent().Tag;
             i = temp / SIZE;
             j = temp % SIZE;
             RemoveBoard(i, j);
